@@ -1,0 +1,20 @@
+using ZedGraph;
+
+namespace ChartLib.Elements
+{
+    /// <summary>
+    /// Lets callers set axis limits and reach the underlying ZedGraph pane.
+    /// </summary>
+    public interface IChartPanel
+    {
+        void setMaxX(double max);
+
+        void setMaxY(double max);
+
+        void setMinX(double min);
+
+        void setMinY(double min);
+
+        GraphPane getGraphPane();
+    }
+}

@@ -1,0 +1,9 @@
+using Telerik.WinControls.UI;
+
+namespace GuiTemplates.BGSGUIDesign
+{
+    /// <summary>
+    /// Event Arguments for checking which page has been changed
+    /// </summary>
+    public delegate void SelectedPageChangedEventHandler(object sender, SelectedPageChangedEventArgs e);
+}

@@ -1,0 +1,161 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using EnvironmentVariables;
+
+namespace GuiTemplates
+{
+    /// <summary>
+    /// Evaluates one grid filter operator against one cell value, with separate rules for text and
+    /// numbers.
+    /// </summary>
+    public class FilterEngine
+    {
+
+
+        public static bool ApplyFilter(object value, Telerik.WinControls.Data.FilterOperator filter, object filterValue)
+        {
+            // Strings and nulls take the text path, so a null cell in a numeric column is tested
+            // with text rules. filterValue must then be a string or null, or the cast throws.
+            if (value is String || value == null)
+            {
+                return ApplyTextFilter((string)value, filter, (string)filterValue);
+            }
+            else if (value.IsNumber())
+            {
+                if (filterValue != null)
+                {
+                    // The unboxing casts need both values to be boxed doubles; other numeric types
+                    // throw InvalidCastException. A null filterValue always gives false here.
+                    return ApplyNumericFilter((double)value, filter, (double)filterValue);
+                }
+                return false;
+            }
+
+            return false;
+        }
+
+
+        private static bool ApplyTextFilter(String value, Telerik.WinControls.Data.FilterOperator filter, String filterValue)
+        {
+            if (value != null && filterValue != null)
+            {
+                switch (filter)
+                {
+                    case Telerik.WinControls.Data.FilterOperator.Contains:
+                        return value.Contains(filterValue);
+                    case Telerik.WinControls.Data.FilterOperator.EndsWith:
+                        return value.EndsWith(filterValue);
+                    case Telerik.WinControls.Data.FilterOperator.IsContainedIn:
+                        // Matches only when the filter text is inside the value and the value
+                        // neither starts nor ends with it, e.g. "abc" against "b" is true and
+                        // against "a" is false.
+                        return value.Contains(filterValue) && !value.StartsWith(filterValue) && !value.EndsWith(filterValue);
+                    case Telerik.WinControls.Data.FilterOperator.IsEqualTo:
+                        return value.Equals(filterValue);
+                    case Telerik.WinControls.Data.FilterOperator.IsGreaterThan:
+                        // String.CompareTo is culture-sensitive and is only checked for exactly 1
+                        // or -1 here, while the "or equal" cases use signs.
+                        return value.CompareTo(filterValue) == 1;
+                    case Telerik.WinControls.Data.FilterOperator.IsGreaterThanOrEqualTo:
+                        return value.CompareTo(filterValue) >= 0;
+                    case Telerik.WinControls.Data.FilterOperator.IsLessThan:
+                        return value.CompareTo(filterValue) == -1;
+                    case Telerik.WinControls.Data.FilterOperator.IsLessThanOrEqualTo:
+                        return value.CompareTo(filterValue) <= 0;
+                    case Telerik.WinControls.Data.FilterOperator.IsLike:
+                        // The filter text is taken as a regular expression, so characters like "."
+                        // or "(" have special meaning, and a malformed pattern throws
+                        // ArgumentException.
+                        Regex regex = new Regex(filterValue);
+                        return regex.IsMatch(value);
+                    case Telerik.WinControls.Data.FilterOperator.IsNotLike:
+                        Regex regex2 = new Regex(filterValue);
+                        return !regex2.IsMatch(value);
+                    case Telerik.WinControls.Data.FilterOperator.NotContains:
+                        return !value.Contains(filterValue);
+                    case Telerik.WinControls.Data.FilterOperator.StartsWith:
+                        return value.StartsWith(filterValue);
+                    default:
+                        return false;
+                }
+            }
+            else if (filter == Telerik.WinControls.Data.FilterOperator.IsNull || filter == Telerik.WinControls.Data.FilterOperator.IsNotNull)
+            {
+                if (filter == Telerik.WinControls.Data.FilterOperator.IsNull)
+                {
+                    return value == null;
+                }
+                else if (filter == Telerik.WinControls.Data.FilterOperator.IsNotNull)
+                {
+                    return value != null;
+                }
+            }
+            else if (filter == Telerik.WinControls.Data.FilterOperator.None)
+            {
+                return true;
+            }
+
+            return false;
+        }
+
+        private static bool ApplyNumericFilter(double? value, Telerik.WinControls.Data.FilterOperator filter, double? filterValue)
+        {
+            if (value != null)
+            {
+                switch (filter)
+                {
+                    case Telerik.WinControls.Data.FilterOperator.Contains:
+                        // Text-style operators compare the default ToString forms, so they follow
+                        // the current culture's number format.
+                        return value.ToString().Contains(filterValue.ToString());
+                    case Telerik.WinControls.Data.FilterOperator.EndsWith:
+                        return value.ToString().EndsWith(filterValue.ToString());
+                    case Telerik.WinControls.Data.FilterOperator.IsContainedIn:
+                        return value.ToString().Contains(filterValue.ToString()) && !value.ToString().StartsWith(filterValue.ToString()) && !value.ToString().EndsWith(filterValue.ToString());
+                    case Telerik.WinControls.Data.FilterOperator.IsEqualTo:
+                        // Exact double equality; values that differ only by rounding do not match.
+                        return value.Equals(filterValue);
+                    case Telerik.WinControls.Data.FilterOperator.IsGreaterThan:
+                        // Lifted comparisons give false when filterValue is null.
+                        return value > filterValue;
+                    case Telerik.WinControls.Data.FilterOperator.IsGreaterThanOrEqualTo:
+                        return value >= filterValue;
+                    case Telerik.WinControls.Data.FilterOperator.IsLessThan:
+                        return value < filterValue;
+                    case Telerik.WinControls.Data.FilterOperator.IsLessThanOrEqualTo:
+                        return value <= filterValue;
+                    case Telerik.WinControls.Data.FilterOperator.IsLike:
+                        Regex regex = new Regex(filterValue.ToString());
+                        return regex.IsMatch(value.ToString());
+                    case Telerik.WinControls.Data.FilterOperator.IsNotLike:
+                        Regex regex2 = new Regex(filterValue.ToString());
+                        return !regex2.IsMatch(value.ToString());
+                    case Telerik.WinControls.Data.FilterOperator.NotContains:
+                        return !value.ToString().Contains(filterValue.ToString());
+                    case Telerik.WinControls.Data.FilterOperator.StartsWith:
+                        return value.ToString().StartsWith(filterValue.ToString());
+                    default:
+                        return false;
+                }
+            }
+            else if (filter == Telerik.WinControls.Data.FilterOperator.IsNull || filter == Telerik.WinControls.Data.FilterOperator.IsNotNull)
+            {
+                if (filter == Telerik.WinControls.Data.FilterOperator.IsNull)
+                {
+                    return value == null;
+                }
+                else if (filter == Telerik.WinControls.Data.FilterOperator.IsNotNull)
+                {
+                    return value != null;
+                }
+            }
+            else if (filter == Telerik.WinControls.Data.FilterOperator.None)
+            {
+                return true;
+            }
+
+            return false;
+        }
+    }
+}
