@@ -13,7 +13,7 @@ namespace PelbeRex.Main
         static void Main(string[] args)
         {
 
-            StreamReader sr = new StreamReader(@"C:\Users\analyst\Desktop\Fensatix\telvotro_svn\mPP\Statistics\bin\Release\test_qvalue.tsv");
+            StreamReader sr = new StreamReader(args.Length > 0 ? args[0] : @"C:\Users\analyst\Desktop\Fensatix\telvotro_svn\mPP\Statistics\bin\Release\test_qvalue.tsv");
             List<double> cutoffs = new List<double>();
             // The first line is a header and is skipped.
             string line = sr.ReadLine();

@@ -1,5 +1,3 @@
-using Accord.Math;
-using Accord.Statistics.Analysis;
 using EnvironmentVariables;
 using System;
 using System.Linq;

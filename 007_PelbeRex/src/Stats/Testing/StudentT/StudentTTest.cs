@@ -1,7 +1,6 @@
 using System;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra;
-using Accord.Statistics;
 
 
 

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+
+namespace EnvironmentVariables
+{
+    public static class Util
+    {
+        private static readonly Random random = new Random();
+
+        /// <summary>
+        /// Reads a number written with either '.' or ',' as the decimal separator, whatever the
+        /// current culture is.
+        /// </summary>
+        public static double SafeParse(this string value)
+        {
+            return double.Parse(value.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+
+        public static bool TrySafeParse(string value, bool allowNaN, out double result)
+        {
+            result = double.NaN;
+            if (value == null || !double.TryParse(value.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+                return false;
+            return allowNaN || !double.IsNaN(result);
+        }
+
+        /// <summary>
+        /// Sorts all arrays in place by the values of the first one, keeping them aligned.
+        /// </summary>
+        public static void MultiSort(params double[][] arrays)
+        {
+            int[] order = Enumerable.Range(0, arrays[0].Length).OrderBy(i => arrays[0][i]).ToArray();
+            foreach (double[] array in arrays)
+            {
+                double[] copy = (double[])array.Clone();
+                for (int i = 0; i < order.Length; i++)
+                    array[i] = copy[order[i]];
+            }
+        }
+
+        public static IEnumerable<T> Invert<T>(this T[] values)
+        {
+            for (int i = values.Length - 1; i >= 0; i--)
+                yield return values[i];
+        }
+
+        public static void Shuffle<T>(this IList<T> list)
+        {
+            lock (random)
+            {
+                for (int i = list.Count - 1; i > 0; i--)
+                {
+                    int j = random.Next(i + 1);
+                    T tmp = list[i];
+                    list[i] = list[j];
+                    list[j] = tmp;
+                }
+            }
+        }
+
+        /// <summary>
+        /// True for a boxed or plain number that is neither NaN nor infinite.
+        /// </summary>
+        public static bool IsNumber(this object value)
+        {
+            if (value is double d) return !double.IsNaN(d) && !double.IsInfinity(d);
+            if (value is float f) return !float.IsNaN(f) && !float.IsInfinity(f);
+            return value is int || value is long || value is short || value is byte || value is sbyte
+                || value is uint || value is ulong || value is ushort || value is decimal;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace TELVOTROExceptions
+{
+    public class NotSortableException : Exception
+    {
+        public NotSortableException(string message) : base(message)
+        {
+        }
+    }
+}
