@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
 
 namespace EnvironmentVariables
 {
@@ -69,6 +71,43 @@ namespace EnvironmentVariables
             if (value is float f) return !float.IsNaN(f) && !float.IsInfinity(f);
             return value is int || value is long || value is short || value is byte || value is sbyte
                 || value is uint || value is ulong || value is ushort || value is decimal;
+        }
+    
+        public static int getNumberOfProcessors()
+        {
+            return Environment.ProcessorCount;
+        }
+
+        /// <summary>
+        /// Sets (or clears) bit number bit of mask.
+        /// </summary>
+        public static void setBSP1Flag(bool value, int bit, ref UInt64 mask)
+        {
+            if (value)
+                mask |= 1UL << bit;
+            else
+                mask &= ~(1UL << bit);
+        }
+
+        /// <summary>
+        /// Lets this process run only on the cores whose bits are set.
+        /// </summary>
+        public static void setCPUAffinity(UInt64 mask)
+        {
+            Process.GetCurrentProcess().ProcessorAffinity = (IntPtr)(long)mask;
+        }
+
+        [DllImport("kernel32.dll")]
+        private static extern bool AllocConsole();
+
+        /// <summary>
+        /// Opens a console window for the output of a windowed program on Windows; elsewhere the
+        /// program's standard streams are its console already.
+        /// </summary>
+        public static void AllocateConsole()
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                AllocConsole();
         }
     }
 }
