@@ -68,13 +68,13 @@ namespace PelbeRex
                 m_2 = m_2 / n;
                 m_3 = m_3 / n;
 
-                // Each cubed deviation is divided by sigma once before weighting; the sum is then
+                // Each cubed deviation is divided by sigma³ before weighting; the sum is then
                 // divided by n.
                 this.skewness = 0;
                 // calclate skewness
                 for (int i = 0; i < values.GetLength(1); i++)
                 {
-                    skewness += Math.Pow(values[0, i] - mu, 3) / sigma * values[1, i];
+                    skewness += Math.Pow(values[0, i] - mu, 3) / Math.Pow(sigma, 3) * values[1, i];
                 }
                 // Kurtosis below is m4 / m2², without subtracting 3, so a normal sample lands near
                 // 3.

@@ -235,9 +235,7 @@ namespace ProteomicsTools.TransferObjects.GOManager
 
                                 string[] refarr = references.Split(',');
                                 Dictionary<string, List<string>> refs = new Dictionary<string, List<string>>();
-                                // References are recorded only when there is exactly one. A list
-                                // with two or more leaves References null, even though Def is set.
-                                if (refarr.Length < 2)
+                                // Every reference is recorded, grouped by its database prefix.
                                 {
                                     foreach (string item in refarr)
                                     {

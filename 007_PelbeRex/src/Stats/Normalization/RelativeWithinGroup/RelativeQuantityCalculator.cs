@@ -347,8 +347,7 @@ namespace PelbeRex.Stats.Normalization.RelativeWithinGroup
 
         /// <summary>
         /// Sums the raw observed quantities over keys shared by the slave and template groups.
-        /// Template values are added only when the slave value is not NaN, so both sums cover the
-        /// same pairs.
+        /// Each sum leaves out its own NaN values.
         /// </summary>
         private void getCommonSetSums(ref double slaveQuantitySum, ref double templateQuantitySum, K slaveKey)
         {
@@ -374,7 +373,7 @@ namespace PelbeRex.Stats.Normalization.RelativeWithinGroup
                                 slaveQuantitySum += slaveQuantityBalance;
                             }
 
-                            if (!double.IsNaN(slaveQuantityBalance))
+                            if (!double.IsNaN(templateQuantityBalance))
                             {
                                 templateQuantitySum += templateQuantityBalance;
                             }
