@@ -80,5 +80,22 @@ namespace EnvironmentVariables
         {
             return Path.GetDirectoryName(file);
         }
+    
+        /// <summary>
+        /// The folder of the started program.
+        /// </summary>
+        public static string getStartupPath()
+        {
+            return AppDomain.CurrentDomain.BaseDirectory;
+        }
+
+        /// <summary>
+        /// The last part of a file or folder path, with or without its extension.
+        /// </summary>
+        public static string getFileNameSimple(string path, bool withExtension)
+        {
+            string name = Path.GetFileName(path.TrimEnd('/', '\\'));
+            return withExtension ? name : Path.GetFileNameWithoutExtension(name);
+        }
     }
 }

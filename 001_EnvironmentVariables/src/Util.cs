@@ -4,12 +4,19 @@ using System.Globalization;
 using System.Linq;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 
 namespace EnvironmentVariables
 {
     public static class Util
     {
         private static readonly Random random = new Random();
+
+        /// <summary>
+        /// Text that is, or is on the way to be, a decimal (or whole) number while it is typed.
+        /// </summary>
+        public static readonly Regex FLOAT_REGEX = new Regex(@"^-?\d*([.,]\d*)?$");
+        public static readonly Regex INT_REGEX = new Regex(@"^-?\d*$");
 
         /// <summary>
         /// Reads a number written with either '.' or ',' as the decimal separator, whatever the
@@ -108,6 +115,18 @@ namespace EnvironmentVariables
         {
             if (Environment.OSVersion.Platform == PlatformID.Win32NT)
                 AllocConsole();
+        }
+    
+        /// <summary>
+        /// Opens the user manual ("User Manual.pdf" in the program's folder or the one above it) in
+        /// the system's viewer, when it is there.
+        /// </summary>
+        public static void CallHelp()
+        {
+            string dir = FileUtil.getStartupPath();
+            string manual = new[] { dir, System.IO.Path.Combine(dir, "..") }.Select(d => System.IO.Path.Combine(d, "User Manual.pdf")).FirstOrDefault(System.IO.File.Exists);
+            if (manual != null)
+                Process.Start(manual);
         }
     }
 }

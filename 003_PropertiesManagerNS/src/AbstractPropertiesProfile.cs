@@ -222,7 +222,7 @@ namespace PropertiesManagerNS
                 softwareVersion = SoftwareVersionType.CUSTOM;
                 fileDestination = fileDest;
                 editable.set(false);
-                saveAs(fileDest);
+                saveAs(fileDest, true);
                 softwareVersion = old;
             }
         }

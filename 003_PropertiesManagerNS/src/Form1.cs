@@ -105,7 +105,7 @@ namespace PropertiesManagerNS
 
             protected override string doGetSchemasDir()
             {
-                return "";
+                return ".";
             }
         }
 
@@ -117,7 +117,7 @@ namespace PropertiesManagerNS
             AbstractPropertiesProfile pp = new DefaultProfile();
             // A null result passes the cast and keeps the defaults. A profile of another type
             // makes the cast throw.
-            AbstractPropertiesProfile deserialized = (DefaultProfile)ProfileSerializer.deserializeProfile(@"text.txt");
+            AbstractPropertiesProfile deserialized = (DefaultProfile)ProfileSerializer.deserializeProfile(@"test.prop");
             if (deserialized != null)
             {
                 pp = deserialized;

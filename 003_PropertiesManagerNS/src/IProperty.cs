@@ -7,7 +7,7 @@ namespace PropertiesManagerNS
     /// <summary>
     /// Class that represents a purely typed data object
     /// </summary>
-    public interface IProperty
+    public interface IProperty : IDisposable
     {
         bool isVisible(EnvironmentVariables.SoftwareVersionType version);
         string getName();
@@ -26,6 +26,9 @@ namespace PropertiesManagerNS
         EnvironmentVariables.SoftwareVersionType SoftwareVersion { get; set; }
         
         void clearEventHandler();
+
+        bool Enabled { get; set; }
+        bool IsDeprecated { get; }
     }
 
     /// <summary>
@@ -40,6 +43,13 @@ namespace PropertiesManagerNS
         /// marks the property deprecated again.
         /// </summary>
         public static readonly string DEPRECATEDKEY = "DEPRECATED";
+
+        /// <summary>
+        /// Separates the fields of a property's text form; the secondary one separates the items of
+        /// a list inside one field.
+        /// </summary>
+        public const char SEPERATOR = '¦';
+        public const char SEPERATORSECONDARY = '¤';
 
         protected T value;
         protected string name;

@@ -15,6 +15,7 @@ namespace PropertiesManagerNS
             // throws once a control exists.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            DefaultSettingsSchemaManager.BuildInstance(".");
             Application.Run(new Form1());
         }
     }

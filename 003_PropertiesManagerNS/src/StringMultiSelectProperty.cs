@@ -3,6 +3,10 @@ using System.Linq;
 
 namespace PropertiesManagerNS {
     public partial class StringMultiSelectProperty : ObjectMultiSelectProperty {
+        public StringMultiSelectProperty(string[] values, String name, String description, string[] choices, EnvironmentVariables.SoftwareVersionType version, string sortingKey = null)
+            : base(values, name, description, choices, version, sortingKey) {
+        }
+
         /// <summary>
         /// Values and choices are plain strings split on the secondary separator, not serialized
         /// objects.

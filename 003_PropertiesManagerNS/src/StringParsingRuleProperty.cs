@@ -32,11 +32,10 @@ namespace PropertiesManagerNS {
             public string Separator { get; set; }
 
             /// <summary>
-            /// Returns true when Separator is null, so ToString adds the separator only when there
-            /// is none to add.
+            /// True when a separator is set; ToString then appends it to the name.
             /// </summary>
             public bool hasSeparator() {
-                return Separator == null;
+                return Separator != null;
             }
 
             public override bool Equals(object obj) {

@@ -17,7 +17,7 @@ namespace GuiTemplates
     /// links. The constructor calls several of these abstract members, so overrides run before any
     /// derived constructor body has set its own fields.
     /// </summary>
-    public abstract class AAboutPerspective : GuiTemplates.BGSGUIDesign.TELVOTROMenuPanel
+    public abstract class AAboutPerspective : GuiTemplates.BGSGUIDesign.BGSMenuPanel
     {
         protected string softwareName = string.Empty;
         protected AboutTitleImageBox productImage = new AboutTitleImageBox();

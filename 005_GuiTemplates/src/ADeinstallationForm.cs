@@ -23,7 +23,7 @@ namespace GuiTemplates {
         /// </summary>
         protected class StructureNode : RadTreeNode {
             public StructureNode(string name) : base(name) {
-                Image = FileSystemTree.FolderNode.folderIcon;
+                Image = Properties.Resources.tree_folder_light.ToBitmap();
             }
         }
 
@@ -96,7 +96,7 @@ namespace GuiTemplates {
 
             public RemoveableFolderNode(string path, string overrideName) : base(overrideName) {
                 this.path = path;
-                Image = FileSystemTree.FolderNode.folderIcon;
+                Image = Properties.Resources.tree_folder_light.ToBitmap();
             }
 
             public string FolderPath { get { return path; } }

@@ -1,4 +1,3 @@
-using CommonInterfaces;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -11,7 +11,7 @@ namespace GuiTemplates
     /// <summary>
     /// About panel whose body is an HTML string shown in an embedded browser.
     /// </summary>
-    public class AboutPanelTemplate : TELVOTROMenuPanel
+    public class AboutPanelTemplate : BGSMenuPanel
     {
         private WebBrowser aboutText = new WebBrowser();
         private RadLabel diveImage = new RadLabel();

@@ -9,7 +9,7 @@ namespace GuiTemplates
     /// <summary>
     /// A borderless tab view filling the panel, where a page can refuse to lose selection.
     /// </summary>
-    public class DatabasePanelTemplate : TELVOTROMenuPanel
+    public class DatabasePanelTemplate : BGSMenuPanel
     {
         /// <summary>
         /// If the user changed the selected page.

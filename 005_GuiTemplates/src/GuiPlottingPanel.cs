@@ -5,7 +5,6 @@ using System.Drawing;
 using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using EnvironmentVariables;
-using CommonInterfaces;
 
 namespace GuiTemplates
 {

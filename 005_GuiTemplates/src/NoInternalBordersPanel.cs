@@ -22,7 +22,7 @@ namespace GuiTemplates
             // size at construction time.
             setCutoffInPixel(1);
 
-            this.Controls.Add(contentPanel);
+            base.Controls.Add(contentPanel);
             base.PanelElement.PanelBorder.Width = 0;
 
             contentPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;

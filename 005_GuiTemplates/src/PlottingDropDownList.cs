@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Telerik.WinControls;
 using Telerik.WinControls.UI;
 using Telerik.WinControls.UI.Data;
 using EnvironmentVariables;

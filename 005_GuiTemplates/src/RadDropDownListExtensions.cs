@@ -128,6 +128,15 @@ namespace GuiTemplates
             f.Location = savedLocation;
         }
 
+        /// <summary>
+        /// A drop-down list opened as a grid cell editor gets the same popup fix.
+        /// </summary>
+        private static void gridView_CellEditorInitialized(object sender, EventArgs e)
+        {
+            RadDropDownList list = ((RadGridView)sender).EditingControl as RadDropDownList;
+            if (list != null) list.FixMultipleMonitorsIssue();
+        }
+
         private static void DropDownList_PopupOpening(object sender, CancelEventArgs e)
         {
             // save location

@@ -24,7 +24,7 @@ namespace PropertiesManagerNS.CannedProperties
 
             // GCSettings.LatencyMode applies to the whole process, so this changes garbage
             // collection behaviour for every thread.
-            GCSettings.LatencyMode = (GCLatencyMode)get();
+            GCSettings.LatencyMode = (GCLatencyMode)e.newValue;
 
         }
 

@@ -12,7 +12,7 @@ namespace PropertiesManagerNS.GUIElements {
 	/// Shows one tab per profile and forwards the page changes and collection node events of its
 	/// tab panels.
 	/// </summary>
-	public class PropertiesProfilePanel : TELVOTROMenuPanel
+	public class PropertiesProfilePanel : BGSMenuPanel
 	{
 		/// <summary>
 		/// Tab page that wraps one profile panel and passes rebuild, profile access and focus

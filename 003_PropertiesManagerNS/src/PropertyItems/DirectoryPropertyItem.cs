@@ -67,7 +67,7 @@ namespace PropertiesManagerNS.PropertyItems
             else if (prop != null)
             {
                 String s = "";
-                if(SmartFileDialog.getFolderBrowserDialog(browseButton.FindForm(), prop.getName(), out s, rootFolder: "", enableCreateFolder:true)==DialogResult.OK)
+                if(SmartFileDialog.getFolderBrowserDialog(browseButton.FindForm(), prop.getName(), out s, description: "", showNewFolderButton:true)==DialogResult.OK)
                     s = validate(s);
             }
         }

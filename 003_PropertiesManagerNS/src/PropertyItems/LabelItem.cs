@@ -44,7 +44,7 @@ namespace PropertiesManagerNS.PropertyItems
             prop = m;
             _showSubCollections = showSubCollections;
             c.ValueChanged += parent.subCollectionChanged;
-            c.AddRange(m.get());
+            c.AddRange((IEnumerable<IProperty>)m.get());
         }
 
         public override IProperty getProperty()

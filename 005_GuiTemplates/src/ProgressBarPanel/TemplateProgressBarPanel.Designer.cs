@@ -31,8 +31,8 @@ namespace GuiTemplates.ProgressBarPanel
         /// </summary>
         private void InitializeComponent()
         {
-            this.borderlessPanel1 = new GuiTemplates.ProgressBarPanel.BorderlessPanel();
-            this.progressBarTemplate1 = new GuiTemplates.ProgressBarPanel.ProgressBarTemplate();
+            this.borderlessPanel1 = new GuiTemplates.BorderlessPanel();
+            this.progressBarTemplate1 = new GuiTemplates.ProgressBarTemplate();
             ((System.ComponentModel.ISupportInitialize)(this.borderlessPanel1)).BeginInit();
             this.borderlessPanel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.progressBarTemplate1)).BeginInit();

@@ -1,3 +1,4 @@
+using Telerik.WinControls;
 using Telerik.WinControls.UI;
 
 namespace GuiTemplates.TreeFilterPanel

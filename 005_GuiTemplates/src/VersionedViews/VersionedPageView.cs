@@ -5,7 +5,6 @@ using EnvironmentVariables;
 using Telerik.WinControls;
 using System.Windows.Forms;
 using Telerik.WinControls.UI.Docking;
-using BGSMSEnums;
 using Telerik.WinControls.Localization;
 using System.ComponentModel;
 
