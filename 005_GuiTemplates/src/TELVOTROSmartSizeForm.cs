@@ -10,7 +10,7 @@ namespace GuiTemplates
     /// <summary>
     /// This is a inherited Form that will change its size, alongside with max/maximize state based on its last used state ( manually changed by the user prior to closing )
     /// </summary>
-    public class TELVOTROSmartSizeForm : Form  {
+    public class TELVOTROSmartSizeForm : Telerik.WinControls.UI.RadForm  {
         /// <summary>
         /// A null _id means the form title is used as the key the first time id is read.
         /// </summary>
