@@ -48,7 +48,7 @@ namespace LicenseManager.Perspectives {
             // 
             // productTypeLabel
             // 
-            this.productTypeLabel.Anchor = ((Telerik.WinControls.AnchorStyles)((Telerik.WinControls.AnchorStyles.Top | Telerik.WinControls.AnchorStyles.Left)));
+            this.productTypeLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.productTypeLabel.Location = new System.Drawing.Point(81, 12);
             this.productTypeLabel.Name = "productTypeLabel";
             // 
@@ -61,16 +61,14 @@ namespace LicenseManager.Perspectives {
             // 
             // productDropDown
             // 
-            this.productDropDown.Anchor = ((Telerik.WinControls.AnchorStyles)(((Telerik.WinControls.AnchorStyles.Top | Telerik.WinControls.AnchorStyles.Left) 
-            | Telerik.WinControls.AnchorStyles.Right)));
+            this.productDropDown.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
             this.productDropDown.AutoSizeMode = Telerik.WinControls.UI.RadAutoSizeMode.WrapAroundChildren;
             this.productDropDown.Location = new System.Drawing.Point(141, 16);
             this.productDropDown.Name = "productDropDown";
             this.productDropDown.Size = new System.Drawing.Size(242, 27);
             this.productDropDown.TabIndex = 21;
             this.productDropDown.TabStop = false;
-            ((Telerik.WinControls.UI.RadTreeViewElement)(this.productDropDown.GetChildAt(0))).DefaultItemHeight = 20;
-            ((Telerik.WinControls.UI.RadDropDownTreeElement)(this.productDropDown.RootElement)).StretchVertically = true;
             // 
             // releaseTypeLabel
             // 
@@ -126,7 +124,7 @@ namespace LicenseManager.Perspectives {
             // 
             // versionTextBox
             // 
-            this.versionTextBox.Anchor = ((Telerik.WinControls.AnchorStyles)((Telerik.WinControls.AnchorStyles.Top | Telerik.WinControls.AnchorStyles.Left)));
+            this.versionTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.versionTextBox.Location = new System.Drawing.Point(14, 103);
             this.versionTextBox.Name = "versionTextBox";
             // 
@@ -139,8 +137,8 @@ namespace LicenseManager.Perspectives {
             // 
             // urlTextBox
             // 
-            this.urlTextBox.Anchor = ((Telerik.WinControls.AnchorStyles)(((Telerik.WinControls.AnchorStyles.Top | Telerik.WinControls.AnchorStyles.Left) 
-            | Telerik.WinControls.AnchorStyles.Right)));
+            this.urlTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
             this.urlTextBox.Location = new System.Drawing.Point(202, 103);
             this.urlTextBox.Name = "urlTextBox";
             // 
@@ -165,9 +163,9 @@ namespace LicenseManager.Perspectives {
             // 
             // releaseNotesPanel
             // 
-            this.releaseNotesPanel.Anchor = ((Telerik.WinControls.AnchorStyles)((((Telerik.WinControls.AnchorStyles.Top | Telerik.WinControls.AnchorStyles.Bottom) 
-            | Telerik.WinControls.AnchorStyles.Left) 
-            | Telerik.WinControls.AnchorStyles.Right)));
+            this.releaseNotesPanel.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+            | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
             this.releaseNotesPanel.Location = new System.Drawing.Point(12, 155);
             this.releaseNotesPanel.Name = "releaseNotesPanel";
             this.releaseNotesPanel.Size = new System.Drawing.Size(624, 236);
@@ -176,8 +174,7 @@ namespace LicenseManager.Perspectives {
             // 
             // publishButton
             // 
-            this.publishButton.Anchor = ((Telerik.WinControls.AnchorStyles)((Telerik.WinControls.AnchorStyles.Bottom | Telerik.WinControls.AnchorStyles.Right)));
-            this.publishButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.publishButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.publishButton.Location = new System.Drawing.Point(561, 397);
             this.publishButton.Name = "publishButton";
             // 
@@ -192,9 +189,7 @@ namespace LicenseManager.Perspectives {
             // NewReleaseForm
             // 
             this.AcceptButton = this.publishButton;
-            this.DataManager = null;
             this.FormElement.StringAlignment = System.Drawing.StringAlignment.Near;
-            this.FormStateKey = "newRelease";
             this.MaximumSize = new System.Drawing.Size(5000, 5000);
             this.MinimumSize = new System.Drawing.Size(500, 200);
             this.Name = "NewReleaseForm";

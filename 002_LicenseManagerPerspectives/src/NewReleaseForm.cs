@@ -14,7 +14,7 @@ using Telerik.WinControls.UI;
 namespace LicenseManager.Perspectives {
 	public partial class NewReleaseForm : TELVOTROSmartSizeForm {
         private static Color BORDERCOLOR = Color.FromArgb(196, 199, 182);
-        private static String filesFensatixCh = "S:\\SW_Dev\\files.example";
+        private static String filesFensatixCh = LicenseManagerProperties.getInstance().getInstallerShare("S:\\SW_Dev\\files.example");
         private static Regex VERSION_PERFECTMATCH_REGEX = new Regex(@"^\d+\.\d+\.\d+\.\d+$", RegexOptions.Compiled);
         private static Regex VERSION_REGEX = new Regex(@"^.+_(\d+\.\d+\.\d+\.\d+).*\.exe$", RegexOptions.Compiled);
         private MultiLineTextEditorTemplate releaseNotes = new MultiLineTextEditorTemplate(false);

@@ -97,7 +97,9 @@ namespace GuiTemplates
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            // Needs a parent, since it paints the parent's background first.
+            // Needs a parent, since it paints the parent's background first. Mono still sends a
+            // paint to a label just taken out of its parent; such a label is not shown.
+            if (this.Parent == null) return;
             e.Graphics.Clear(this.Parent.BackColor);
             if (this.Enabled || !disabledLooksLikeLabel)
             {

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
@@ -21,9 +22,32 @@ namespace CryptoStream_NS
     /// </summary>
     public class CryptoReader : StreamReader
     {
-        public CryptoReader(byte[] key, byte[] iv, string path)
-            : base(new CryptoStream(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read), Aes.Create().CreateDecryptor(key, iv), CryptoStreamMode.Read), new UTF8Encoding(false))
+        private readonly FileStream file;
+
+        public CryptoReader(byte[] key, byte[] iv, string path) : this(key, iv, new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
         {
+        }
+
+        private CryptoReader(byte[] key, byte[] iv, FileStream file)
+            : base(new CryptoStream(file, Aes.Create().CreateDecryptor(key, iv), CryptoStreamMode.Read), new UTF8Encoding(false))
+        {
+            this.file = file;
+        }
+
+        /// <summary>
+        /// Closing a stream over a file that CryptoWriter did not write fails on its last block;
+        /// closing ignores that and closes the file.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            try
+            {
+                base.Dispose(disposing);
+            }
+            catch (Exception)
+            {
+            }
+            file.Dispose();
         }
     }
 }

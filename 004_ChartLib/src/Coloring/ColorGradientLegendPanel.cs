@@ -17,7 +17,6 @@ namespace ChartLib.Coloring
         public ColorGradientLegendPanel(AColorGradientGenerator colorGenerator) : this()
         {
             this.colorGenerator = colorGenerator;
-            this.Resize += ColorGradientLegendPanel_Resize;
         }
 
         /// <summary>
@@ -26,6 +25,7 @@ namespace ChartLib.Coloring
         private void ColorGradientLegendPanel_Resize(object sender, EventArgs e)
         {
             gradientImage = null;
+            Invalidate();
         }
 
         bool printAxisValues = true;
@@ -34,6 +34,7 @@ namespace ChartLib.Coloring
         {
             this.MinimumSize = new Size(50, 30);
             this.Padding = new Padding(10, 2, 10, 2);
+            this.Resize += ColorGradientLegendPanel_Resize;
         }
 
         public AColorGradientGenerator GradientGenerator
