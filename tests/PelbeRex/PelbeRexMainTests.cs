@@ -6,6 +6,7 @@ using Xunit;
 
 namespace Tests.PelbeRex
 {
+    [Collection("CurrentDirectory")]
     public class PelbeRexMainTests
     {
         [Fact]

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Tests
+{
+    /// <summary>
+    /// Driving windows in tests: finding controls, raising their events, answering the modal boxes
+    /// an action opens.
+    /// </summary>
+    public static class Gui
+    {
+        public static IEnumerable<T> All<T>(Control root) where T : Control
+        {
+            foreach (Control c in root.Controls)
+            {
+                if (c is T)
+                    yield return (T)c;
+                foreach (T inner in All<T>(c))
+                    yield return inner;
+            }
+        }
+
+        /// <summary>
+        /// Calls a protected On... method of a control, as a user's click or key press would.
+        /// </summary>
+        public static void Raise(Control control, string onMethod, EventArgs e)
+        {
+            MethodInfo method = control.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .First(m => m.Name == onMethod && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(e));
+            method.Invoke(control, new object[] { e });
+            Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Runs act while a timer answers every modal box it opens with the button named answer (OK
+        /// where there is none); a file dialog gets fileName and its Open/Save button. Returns the
+        /// message boxes' captions in order.
+        /// </summary>
+        public static List<string> Answer(Action act, DialogResult answer = DialogResult.OK, string fileName = null)
+        {
+            List<string> captions = new List<string>();
+            HashSet<Form> handled = new HashSet<Form>();
+            using (Timer timer = new Timer { Interval = 20 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !handled.Contains(f));
+                    if (box == null)
+                        return;
+                    handled.Add(box);
+                    List<Button> buttons = box.Controls.OfType<Button>().ToList();
+                    Button accept = buttons.FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
+                    if (accept != null)
+                    {
+                        box.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = fileName;
+                        accept.PerformClick();
+                        return;
+                    }
+                    captions.Add(box.Text);
+                    (buttons.FirstOrDefault(b => b.Text.Replace("&", "") == answer.ToString()) ?? buttons.First(b => b.Text.Replace("&", "") == "OK")).PerformClick();
+                };
+                timer.Start();
+                act();
+                Application.DoEvents();
+            }
+            return captions;
+        }
+    }
+}
