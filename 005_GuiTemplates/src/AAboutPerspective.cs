@@ -21,10 +21,6 @@ namespace GuiTemplates
     {
         protected string softwareName = string.Empty;
         protected AboutTitleImageBox productImage = new AboutTitleImageBox();
-        /// <summary>
-        /// Stored only; nothing in this class copies it onto productImage.Alignment, so the image
-        /// box keeps its own default of Right.
-        /// </summary>
         private AboutTitleImageAlignment titelImageAlignment = AboutTitleImageAlignment.Right;
         private LabelLikeTextBox productTitleLabel = new LabelLikeTextBox(Color.White, 300);
         private LinkLabelTemplate productVersionLabel = new LinkLabelTemplate("");
@@ -95,6 +91,7 @@ namespace GuiTemplates
             set
             {
                 titelImageAlignment = value;
+                productImage.Alignment = value;
             }
         }
 

@@ -29,7 +29,8 @@ namespace GuiTemplates {
 
         /// <summary>
         /// Deletes only files matching the given search patterns, in its folder and all subfolders.
-        /// It also takes part in the folder pass with its own path and check state.
+        /// Inside a folder node it also takes part in that folder's pass with its own path and check
+        /// state.
         /// </summary>
         protected class SpecialContentNode : RemoveableFolderNode {
             private string[] fileEnding;
@@ -145,17 +146,7 @@ namespace GuiTemplates {
             Dictionary<string, ToggleState> exceptions = gatherAllExceptions();
 
             foreach (RadTreeNode node in contentTree.Nodes) {
-                if (node is RemoveableFolderNode) {
-                    string path = (node as RemoveableFolderNode).FolderPath;
-
-                    ToggleState parentState;
-                    // Top-level folders with no entry default to Off and are left alone.
-                    if (!exceptions.TryGetValue(path, out parentState)) {
-                        parentState = ToggleState.Off;
-                    }
-
-                    recursiveRemoveWithExceptions(path, exceptions, parentState);
-                }
+                removeFoldersRec(node, exceptions);
             }
 
             // The folders of special-content nodes may already be gone here; those errors are
@@ -167,6 +158,31 @@ namespace GuiTemplates {
             Cursor = Cursors.Default;
 
             Close();
+        }
+
+        /// <summary>
+        /// Walks through grouping nodes down to the uppermost folder nodes; each of those covers its
+        /// subfolders on disk. A special-content node met here is left to its own pass.
+        /// </summary>
+        private void removeFoldersRec(RadTreeNode node, Dictionary<string, ToggleState> exceptions) {
+            if (node is SpecialContentNode) {
+                return;
+            }
+            if (node is RemoveableFolderNode) {
+                string path = (node as RemoveableFolderNode).FolderPath;
+
+                ToggleState parentState;
+                // Folders with no entry default to Off and are left alone.
+                if (!exceptions.TryGetValue(path, out parentState)) {
+                    parentState = ToggleState.Off;
+                }
+
+                recursiveRemoveWithExceptions(path, exceptions, parentState);
+            } else {
+                foreach (RadTreeNode child in node.Nodes) {
+                    removeFoldersRec(child, exceptions);
+                }
+            }
         }
 
         /// <summary>
@@ -242,10 +258,8 @@ namespace GuiTemplates {
         /// </summary>
         private void recursiveRemoveWithExceptions(string dir, Dictionary<string, ToggleState> exceptions, ToggleState parentState) {
             try {
-                dir = unifySpelling(dir);
-
                 ToggleState state;
-                if (!exceptions.TryGetValue(dir, out state)) {
+                if (!exceptions.TryGetValue(unifySpelling(dir), out state)) {
                     state = parentState;
                 }
 

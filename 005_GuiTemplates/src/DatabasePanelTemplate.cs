@@ -38,6 +38,7 @@ namespace GuiTemplates
             this.PanelElement.PanelBorder.Width = 0;
 
             databaseViewTabs.SelectedPageChanging += profileTabs_SelectedPageChanging;
+            databaseViewTabs.SelectedPageChanged += (s, e) => { if (SelectedPageChanged != null) SelectedPageChanged(this, databaseViewTabs.SelectedPage); };
             this.Controls.Add(databaseViewTabs);
         }
 

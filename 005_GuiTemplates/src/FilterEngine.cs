@@ -25,9 +25,9 @@ namespace GuiTemplates
             {
                 if (filterValue != null)
                 {
-                    // The unboxing casts need both values to be boxed doubles; other numeric types
-                    // throw InvalidCastException. A null filterValue always gives false here.
-                    return ApplyNumericFilter((double)value, filter, (double)filterValue);
+                    // Any numeric type is compared as a double. A null filterValue always gives false
+                    // here.
+                    return ApplyNumericFilter(Convert.ToDouble(value), filter, Convert.ToDouble(filterValue));
                 }
                 return false;
             }

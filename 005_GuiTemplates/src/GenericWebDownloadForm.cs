@@ -79,8 +79,19 @@ namespace GuiTemplates
         private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
             // Subscribers get an open read-only stream on the temporary file and must close it.
-            // The form disposes itself right after.
-            this.ServerResponded(this, new FileStream(temporaryDestination, System.IO.FileMode.Open, FileAccess.Read, FileShare.Read));
+            // A failed download (no answer, error status) raises ServerTimeout instead. The form
+            // disposes itself right after.
+            if (e.Error != null)
+            {
+                if (this.ServerTimeout != null)
+                {
+                    this.ServerTimeout(this, EventArgs.Empty);
+                }
+            }
+            else
+            {
+                OnServerResponded(new FileStream(temporaryDestination, System.IO.FileMode.Open, FileAccess.Read, FileShare.Read));
+            }
             this.Dispose();
         }
         private void client_DownloadProgressChanged(object sender, System.Net.DownloadProgressChangedEventArgs e)

@@ -11,14 +11,14 @@ namespace GuiTemplates
         private uint delay = 800;
         private bool enableDelay = true;
 
-        public GridViewWithTimeDelayTemplate() : base()
+        public GridViewWithTimeDelayTemplate() : this(800)
         {
         }
 
         /// <summary>
-        /// Only this constructor sets the interval and hooks the tick handler.
+        /// Sets the interval and hooks the tick handler; the default constructor comes here too.
         /// </summary>
-        public GridViewWithTimeDelayTemplate(uint delayInMS) : this()
+        public GridViewWithTimeDelayTemplate(uint delayInMS) : base()
         {
             delay = delayInMS;
             timer.Tag = delay;
@@ -38,6 +38,23 @@ namespace GuiTemplates
             else
             {
                 timer.Tag = (int)timer.Tag - timer.Interval;
+            }
+        }
+
+        /// <summary>
+        /// Each filter change restarts the countdown, so the filter is applied once, after the
+        /// changes pause.
+        /// </summary>
+        protected override void OnFilterChanged(object sender, EventArgs e)
+        {
+            if (enableDelay)
+            {
+                timer.Tag = (int)delay;
+                timer.Start();
+            }
+            else
+            {
+                base.OnFilterChanged(sender, e);
             }
         }
 

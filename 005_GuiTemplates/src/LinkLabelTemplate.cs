@@ -114,6 +114,13 @@ namespace GuiTemplates
             }
         }
 
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            // A click that closes the form disposes the label before Mono's LinkLabel ends its
+            // mouse-up, which would then repaint the disposed label.
+            if (!IsDisposed) base.OnMouseUp(e);
+        }
+
         private void LinkLabelTemplate_EnabledChanged(object sender, EventArgs e)
         {
             if (DisabledLooksLikeLabel)

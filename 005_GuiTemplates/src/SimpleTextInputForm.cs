@@ -247,9 +247,7 @@ namespace GuiTemplates {
             return restrictions == null || string.IsNullOrEmpty(text) || restrictions.Match(text).Value.Length == text.Length;
         }
         private void okLink_Click(object sender, EventArgs e) {
-            // Empty text passes here, so OK can close with an empty result whatever AllowEmpty is
-            // set to.
-            if (isMatch(textInputBox.Text)) {
+            if (isMatch(textInputBox.Text) && (allowEmptyString || !string.IsNullOrEmpty(textInputBox.Text))) {
                 DialogResult = DialogResult.OK;
                 Close();
             }

@@ -32,8 +32,8 @@ namespace GuiTemplates {
         private void radTree_SelectedNodeChanged(object sender, RadTreeViewEventArgs e) {
             CloseDropDown();
             OnSelectedIndexChanged(sender, 0);
-            // Assumes at least one node is selected when this event fires.
-            this.Text = radTree.SelectedNodes[0].ToString();
+            // A cleared selection shows an empty box.
+            this.Text = System.Convert.ToString(radTree.SelectedNode);
         }
 
         public RadTreeNode SelectedItem {

@@ -42,7 +42,11 @@ namespace GuiTemplates {
         public static int countUserObjects() {
             // The Process object is disposed once the count has been read.
             using (Process p = Process.GetCurrentProcess()) {
-                return System.Convert.ToInt32(GetGuiResources(p.Handle, 1)); // 1 = Count of USER objects
+                try {
+                    return System.Convert.ToInt32(GetGuiResources(p.Handle, 1)); // 1 = Count of USER objects
+                } catch (System.TypeLoadException) {
+                    return 0; // no User32 (Mono on Linux): there is no USER-object quota to near
+                }
             }
         }
     }

@@ -82,13 +82,13 @@ namespace GuiTemplates
             this.Visible = false;
 
 
-            // Controls added later dock first, so the label added last fills whatever space the
+            // Controls added later dock first, so the label added first fills whatever space the
             // Left, Right and close-link docks leave.
+            this.Controls.Add(this.warningMessageLabel);
             this.Controls.Add(previousLink);
             this.Controls.Add(nextLink);
 
             this.Controls.Add(this.warningMessageCloseLink);
-            this.Controls.Add(this.warningMessageLabel);
         }
 
         /// <summary>

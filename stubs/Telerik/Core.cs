@@ -365,7 +365,22 @@ namespace Telerik.WinControls
             }
         }
 
-        public string ToolTipText { get; set; }
+        private static ToolTip hostToolTips;
+        private string toolTipText;
+
+        /// <summary>On the main element of a control the tool tip shows on that control.</summary>
+        public string ToolTipText
+        {
+            get { return toolTipText; }
+            set
+            {
+                toolTipText = value;
+                if (Host != null)
+                {
+                    (hostToolTips ?? (hostToolTips = new ToolTip { ShowAlways = true })).SetToolTip(Host, value);
+                }
+            }
+        }
 
         public void PerformClick()
         {

@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Telerik.WinControls.Enumerations;
 using Telerik.WinControls.Layouts;
@@ -637,6 +638,8 @@ namespace Telerik.WinControls.UI
             if (!cancel)
             {
                 PositionChangingCancelEventArgs args = new PositionChangingCancelEventArgs(newIndex);
+                // While SelectedIndexChanging is raised the old item is still the selected one.
+                SetIndexQuietly(lastIndex);
                 SelectedIndexChanging?.Invoke(this, args);
                 cancel = args.Cancel;
             }
@@ -645,6 +648,7 @@ namespace Telerik.WinControls.UI
                 SetIndexQuietly(lastIndex);
                 return;
             }
+            SetIndexQuietly(newIndex);
             lastIndex = newIndex;
             base.OnSelectedIndexChanged(e);
             OnSelectedIndexChanged(this, newIndex);
@@ -714,6 +718,27 @@ namespace Telerik.WinControls.UI
             }
         }
 
+        /// <summary>Items with their own visual item are drawn through it.</summary>
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            base.OnDrawItem(e);
+            if (e.Index >= 0 && e.Index < items.Count)
+            {
+                ElementPainter.DrawListItem(e, items[e.Index], ForeColor);
+            }
+        }
+
+        /// <summary>An item picked with the mouse in the open list is clicked there as well (its check box toggles).</summary>
+        protected override void OnSelectionChangeCommitted(EventArgs e)
+        {
+            base.OnSelectionChangeCommitted(e);
+            Point p = PointToClient(Cursor.Position);
+            if (DrawMode != DrawMode.Normal && p.Y > Height && SelectedItem != null)
+            {
+                ElementPainter.Click(SelectedItem.VisualItem, new Rectangle(0, 0, DropDownWidth, ItemHeight), new Point(p.X, ItemHeight / 2));
+            }
+        }
+
         protected override void OnDropDownClosed(EventArgs e)
         {
             base.OnDropDownClosed(e);
@@ -747,7 +772,11 @@ namespace Telerik.WinControls.UI
             syncing = true;
             base.Items.Insert(index, item);
             syncing = false;
-            DropDownListElement.ListElement.CreateVisualItem(this, item, CreatingVisualListItem);
+            RadListVisualItem visual = DropDownListElement.ListElement.CreateVisualItem(this, item, CreatingVisualListItem);
+            if (visual.GetType() != typeof(RadListVisualItem))
+            {
+                DrawMode = DrawMode.OwnerDrawFixed;
+            }
             AfterItemsChanged();
         }
 
@@ -827,6 +856,8 @@ namespace Telerik.WinControls.UI
 
         public event VisualListItemFormattingEventHandler VisualItemFormatting;
 
+        public event CreatingVisualListItemEventHandler CreatingVisualListItem;
+
         public RadListDataItem FindItemExact(string text, bool caseSensitive)
         {
             StringComparison comparison = caseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
@@ -861,6 +892,26 @@ namespace Telerik.WinControls.UI
             base.OnSelectedIndexChanged(e);
         }
 
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            base.OnDrawItem(e);
+            if (e.Index >= 0 && e.Index < items.Count)
+            {
+                ElementPainter.DrawListItem(e, items[e.Index], ForeColor);
+            }
+        }
+
+        /// <summary>A click on an item drawn by its visual item goes to the element under the mouse.</summary>
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            int index = IndexFromPoint(e.Location);
+            if (DrawMode != DrawMode.Normal && index >= 0 && index < items.Count)
+            {
+                ElementPainter.Click(items[index].VisualItem, GetItemRectangle(index), e.Location);
+            }
+        }
+
         public void BeginInit()
         {
         }
@@ -878,8 +929,13 @@ namespace Telerik.WinControls.UI
                 SetSelected(index, true);
             }
             syncing = false;
-            RadListVisualItem visual = listElement.CreateVisualItem(this, item, null);
+            RadListVisualItem visual = listElement.CreateVisualItem(this, item, CreatingVisualListItem);
             VisualItemFormatting?.Invoke(this, new VisualItemFormattingEventArgs(visual));
+            if (visual.GetType() != typeof(RadListVisualItem))
+            {
+                DrawMode = DrawMode.OwnerDrawFixed;
+                ItemHeight = Math.Max(ItemHeight, ElementPainter.Measure(visual).Height);
+            }
         }
 
         void IListItemOwner.ItemRemoved(int index, RadListDataItem item)
@@ -951,6 +1007,8 @@ namespace Telerik.WinControls.UI
             if (!popup.Visible)
             {
                 popup.Show(owner, new Point(0, owner.Height));
+                // Mono gives a shown drop-down the keyboard; typing belongs to the text control.
+                typeof(ToolStrip).GetProperty("KeyboardActive", BindingFlags.Instance | BindingFlags.NonPublic)?.SetValue(popup, false);
                 owner.Focus();
             }
             list.Location = Point.Empty;

@@ -350,6 +350,47 @@ namespace Telerik.WinControls.UI
     {
     }
 
+    public class GridViewCreateCellEventArgs : EventArgs
+    {
+        internal GridViewCreateCellEventArgs(GridViewColumn column, GridRowElement row, Type cellType)
+        {
+            Column = column;
+            Row = row;
+            CellType = cellType;
+        }
+
+        public GridViewColumn Column { get; }
+
+        public GridRowElement Row { get; }
+
+        public Type CellType { get; set; }
+
+        public GridCellElement CellElement { get; set; }
+    }
+
+    public delegate void GridViewCreateCellEventHandler(object sender, GridViewCreateCellEventArgs e);
+
+    /// <summary>The text box of a cell of the filter row; its text is the editor's value.</summary>
+    internal class FilterTextBox : TextBox, IInputEditor
+    {
+        internal FilterTextBox(GridFilterCellElement cell)
+        {
+            Cell = cell;
+        }
+
+        internal GridFilterCellElement Cell { get; }
+
+        public object Value => Text;
+
+        public event EventHandler ValueChanged;
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            ValueChanged?.Invoke(this, e);
+        }
+    }
+
     public class CellFormattingEventArgs : EventArgs
     {
         internal CellFormattingEventArgs(GridDataCellElement cellElement)
@@ -377,7 +418,7 @@ namespace Telerik.WinControls.UI
 
     public delegate void ContextMenuOpeningEventHandler(object sender, ContextMenuOpeningEventArgs e);
 
-    /// <summary>Handles keys for a grid it is given to.</summary>
+    /// <summary>Handles keys for the grid it is given to (RadGridView.GridBehavior); keys it leaves go to the grid.</summary>
     public class BaseGridBehavior
     {
         public RadGridView GridControl { get; internal set; }
@@ -391,7 +432,8 @@ namespace Telerik.WinControls.UI
     /// <summary>
     /// A DataGridView with Telerik's grid members: rows and cells as info objects, formatting events
     /// with cell elements (their colours and padding go to the cell style), a header hit test for
-    /// ElementTree and a context menu that ContextMenuOpening can change or cancel.
+    /// ElementTree, a context menu that ContextMenuOpening can change or cancel, a filter row and a
+    /// GridBehavior that sees the keys first.
     /// </summary>
     public class RadGridView : DataGridView
     {
@@ -402,6 +444,10 @@ namespace Telerik.WinControls.UI
         private RadGridViewElement gridViewElement;
         private string themeClassName;
         private bool enableSorting = true;
+        private bool enableFiltering;
+        private BaseGridBehavior gridBehavior;
+        private readonly List<FilterTextBox> filterBoxes = new List<FilterTextBox>();
+        private int plainHeaderHeight;
 
         public RadGridView()
         {
@@ -468,17 +514,47 @@ namespace Telerik.WinControls.UI
             set { AllowUserToOrderColumns = value; }
         }
 
+        /// <summary>Allowing edits lifts ReadOnly, as in Telerik, where ReadOnly only switches the Allow... settings off.</summary>
         public bool AllowEditRow
         {
             get { return EditMode != DataGridViewEditMode.EditProgrammatically; }
-            set { EditMode = value ? DataGridViewEditMode.EditOnKeystrokeOrF2 : DataGridViewEditMode.EditProgrammatically; }
+            set
+            {
+                EditMode = value ? DataGridViewEditMode.EditOnKeystrokeOrF2 : DataGridViewEditMode.EditProgrammatically;
+                ReadOnly &= !value;
+            }
         }
 
         public bool AllowColumnHeaderContextMenu { get; set; } = true;
 
         public bool AllowRowReorder { get; set; }
 
-        public bool EnableFiltering { get; set; }
+        /// <summary>Shows the filter row: a text box per column under its header; rows whose cell text does not contain the filter text are hidden.</summary>
+        public bool EnableFiltering
+        {
+            get { return enableFiltering; }
+            set
+            {
+                enableFiltering = value;
+                BuildFilterRow();
+            }
+        }
+
+        public BaseGridBehavior GridBehavior
+        {
+            get { return gridBehavior; }
+            set
+            {
+                gridBehavior = value;
+                if (value != null)
+                {
+                    value.GridControl = this;
+                }
+            }
+        }
+
+        /// <summary>Raised for each cell of the filter row; the handler may give another cell type or element.</summary>
+        public event GridViewCreateCellEventHandler CreateCell;
 
         public bool EnableGrouping { get; set; }
 
@@ -517,9 +593,110 @@ namespace Telerik.WinControls.UI
             return BeginEdit(true);
         }
 
+        /// <summary>Applies the filter row to the rows.</summary>
         protected virtual void OnFilterChanged(object sender, EventArgs e)
         {
+            Dictionary<DataGridViewRow, bool> shown = base.Rows.Cast<DataGridViewRow>().ToDictionary(row => row, row => row.IsNewRow || filterBoxes.All(b =>
+            {
+                string filter = b.Cell.Value as string;
+                return string.IsNullOrEmpty(filter) || (Convert.ToString(row.Cells[b.Cell.ColumnIndex].Value) ?? "").IndexOf(filter, StringComparison.CurrentCultureIgnoreCase) >= 0;
+            }));
+            // The current row cannot be hidden: the current cell moves to a row that stays.
+            if (CurrentCell != null && !shown[CurrentCell.OwningRow])
+            {
+                DataGridViewRow stay = shown.Keys.FirstOrDefault(row => shown[row] && !row.IsNewRow);
+                CurrentCell = stay?.Cells[CurrentCell.ColumnIndex];
+            }
+            CurrencyManager binding = DataSource != null ? BindingContext[DataSource, DataMember] as CurrencyManager : null;
+            binding?.SuspendBinding();
+            foreach (KeyValuePair<DataGridViewRow, bool> pair in shown)
+            {
+                pair.Key.Visible = pair.Value;
+            }
+            binding?.ResumeBinding();
             Invalidate();
+        }
+
+        private void BuildFilterRow()
+        {
+            foreach (FilterTextBox box in filterBoxes)
+            {
+                box.Cell.RemoveEditor(box);
+                Controls.Remove(box);
+                box.Dispose();
+            }
+            filterBoxes.Clear();
+            if (plainHeaderHeight > 0)
+            {
+                ColumnHeadersHeight = plainHeaderHeight;
+                plainHeaderHeight = 0;
+            }
+            if (!enableFiltering)
+            {
+                return;
+            }
+            GridRowElement rowElement = new GridRowElement { RowInfo = new GridViewFilteringRowInfo(this) };
+            foreach (DataGridViewColumn column in Columns)
+            {
+                GridViewDataColumn dataColumn = new GridViewDataColumn(this, column);
+                GridViewCreateCellEventArgs args = new GridViewCreateCellEventArgs(dataColumn, rowElement, typeof(GridFilterCellElement));
+                CreateCell?.Invoke(this, args);
+                GridFilterCellElement cell = args.CellElement as GridFilterCellElement ?? (GridFilterCellElement)Activator.CreateInstance(args.CellType, dataColumn, rowElement);
+                FilterTextBox box = new FilterTextBox(cell) { BorderStyle = BorderStyle.FixedSingle };
+                cell.AddEditor(box);
+                filterBoxes.Add(box);
+                Controls.Add(box);
+            }
+            plainHeaderHeight = ColumnHeadersHeight;
+            ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
+            ColumnHeadersHeight = plainHeaderHeight + Font.Height + 8;
+            LayoutFilterRow();
+        }
+
+        /// <summary>Puts each filter box into the lower part of its column header.</summary>
+        private void LayoutFilterRow()
+        {
+            foreach (FilterTextBox box in filterBoxes)
+            {
+                int column = box.Cell.ColumnIndex;
+                Rectangle header = column >= 0 && column < ColumnCount ? GetCellDisplayRectangle(column, -1, false) : Rectangle.Empty;
+                box.Visible = header.Width > 0;
+                box.SetBounds(header.X + 1, header.Bottom - Font.Height - 7, Math.Max(0, header.Width - 2), Font.Height + 6);
+            }
+        }
+
+        protected override void OnColumnWidthChanged(DataGridViewColumnEventArgs e)
+        {
+            base.OnColumnWidthChanged(e);
+            LayoutFilterRow();
+        }
+
+        protected override void OnScroll(ScrollEventArgs e)
+        {
+            base.OnScroll(e);
+            LayoutFilterRow();
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            base.OnSizeChanged(e);
+            LayoutFilterRow();
+        }
+
+        protected override void OnColumnRemoved(DataGridViewColumnEventArgs e)
+        {
+            base.OnColumnRemoved(e);
+            BuildFilterRow();
+        }
+
+        /// <summary>Keys go to the GridBehavior first (not while a filter box has the focus).</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (gridBehavior != null && !filterBoxes.Any(b => b.Focused) && gridBehavior.ProcessKey(new KeyEventArgs(keyData)))
+            {
+                return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
         internal void FilterValueChanged(GridFilterCellElement cell)
@@ -531,6 +708,10 @@ namespace Telerik.WinControls.UI
         {
             base.OnColumnAdded(e);
             e.Column.SortMode = enableSorting ? DataGridViewColumnSortMode.Automatic : DataGridViewColumnSortMode.NotSortable;
+            if (enableFiltering)
+            {
+                BuildFilterRow();
+            }
         }
 
         protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)

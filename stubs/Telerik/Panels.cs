@@ -350,13 +350,25 @@ namespace Telerik.WinControls.UI
         }
     }
 
-    /// <summary>A ProgressBar; Value1 is its value.</summary>
+    /// <summary>A ProgressBar; Value1 is its value; its Text is drawn over the bar.</summary>
     public class RadProgressBar : ProgressBar, ISupportInitialize
     {
         public int Value1
         {
             get { return Value; }
             set { Value = Math.Max(Minimum, Math.Min(Maximum, value)); }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            TextRenderer.DrawText(e.Graphics, Text, Font, ClientRectangle, ForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            Invalidate();
         }
 
         public void BeginInit()

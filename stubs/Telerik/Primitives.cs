@@ -119,6 +119,11 @@ namespace Telerik.WinControls.Layouts
             docks.Remove(element);
             docks.Add(element, dock);
         }
+
+        internal static Dock GetDock(RadElement element)
+        {
+            return docks.TryGetValue(element, out object dock) ? (Dock)dock : Dock.Left;
+        }
     }
 
     public class ImageAndTextLayoutPanel : LayoutPanel

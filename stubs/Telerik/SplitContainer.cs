@@ -43,8 +43,10 @@ namespace Telerik.WinControls.UI.Docking
 
     public class DocumentContainer : RadSplitContainer
     {
+        /// <summary>The document area fills its dock.</summary>
         public DocumentContainer(RadDock dock)
         {
+            Dock = DockStyle.Fill;
         }
     }
 }

@@ -57,6 +57,14 @@ namespace Telerik.WinControls.UI
         private string themeClassName;
         private string acceptedText = "";
         private bool reverting;
+        private bool changing;
+
+        /// <summary>While TextChanging is raised, Text still gives the text before the change.</summary>
+        public override string Text
+        {
+            get { return changing ? acceptedText : base.Text; }
+            set { base.Text = value; }
+        }
 
         public RadTextBoxElement TextBoxElement
         {
@@ -98,7 +106,9 @@ namespace Telerik.WinControls.UI
             if (newText != acceptedText)
             {
                 TextChangingEventArgs args = new TextChangingEventArgs(newText);
+                changing = true;
                 TextChanging?.Invoke(this, args);
+                changing = false;
                 if (args.Cancel)
                 {
                     int caret = Math.Max(0, SelectionStart - (newText.Length - acceptedText.Length));
@@ -211,8 +221,12 @@ namespace Telerik.WinControls.UI
     public class RadAutoCompleteBoxElement : RadTextBoxControlElement
     {
         private readonly RadTokenizedTextItemCollection items = new RadTokenizedTextItemCollection();
+        private readonly RadListDataItemCollection autoCompleteItems = new RadListDataItemCollection();
 
         public RadTokenizedTextItemCollection Items => items;
+
+        /// <summary>The suggestions offered while typing (a box made from this element offers them).</summary>
+        public RadListDataItemCollection AutoCompleteItems => autoCompleteItems;
     }
 
     /// <summary>The element of one token; the values set in TextBlockFormatting are kept.</summary>

@@ -12,12 +12,12 @@ namespace GuiTemplates.Coloring
         };
 
         /// <summary>
-        /// Uses the fixed palette only when n is below its length (at most 4 of the 5 colours).
-        /// Otherwise it falls back to the base generator with the same alpha.
+        /// Uses the fixed palette when n is at most its length (5 colours). Otherwise it falls
+        /// back to the base generator with the same alpha.
         /// </summary>
         public override Color[] getColors(int n, int alpha = 255)
         {
-            if (n < telvotroColorArray.Length)
+            if (n <= telvotroColorArray.Length)
             {
                 Color[] colors = new Color[n];
 

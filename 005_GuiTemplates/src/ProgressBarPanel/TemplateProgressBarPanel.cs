@@ -26,6 +26,7 @@ namespace GuiTemplates.ProgressBarPanel
             worker.RunWorkerCompleted += worker_RunWorkerCompleted;
             worker.ProgressChanged += worker_ProgressChanged;
             // Start Process
+            updateExportStatus(0);
             worker.RunWorkerAsync(workProduct);
         }
 

@@ -101,10 +101,10 @@ namespace GuiTemplates.TELVOTROWizard
                 if (errorPageIndex >= 0)
                 {
                     setPage(errorPageIndex);
-                } else if (skipMode == SkipToFinishMode.TOLASTPAGE)
+                } else if (skipMode == SkipToFinishMode.TOLASTPAGE && currentIndex < pages.Length - 1)
                 {
                     setPage(pages.Length - 1);
-                } else if (skipMode == SkipToFinishMode.FINISHANDCLOSE)
+                } else if (skipMode == SkipToFinishMode.FINISHANDCLOSE || currentIndex == pages.Length - 1)
                 {
                     DialogResult = DialogResult.OK;
                     Close();

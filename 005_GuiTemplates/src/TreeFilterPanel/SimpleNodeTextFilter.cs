@@ -49,7 +49,7 @@ namespace GuiTemplates.TreeFilterPanel
                 // passes.
                 if(!passed && o is DoubleLineTreeNode)
                 {
-                    passed = ((DoubleLineTreeNode)o).Line2.ToLower().Contains(filterValue);
+                    passed = (((DoubleLineTreeNode)o).Line2 ?? "").ToLower().Contains(filterValue);
                 }
 
                 return passed;
