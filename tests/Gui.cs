@@ -1,8 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+
+// Windows of tests running side by side under Mono answer and block each other's modal boxes: one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {
@@ -43,7 +49,7 @@ namespace Tests
         {
             List<string> captions = new List<string>();
             HashSet<Form> handled = new HashSet<Form>();
-            using (Timer timer = new Timer { Interval = 20 })
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 20 })
             {
                 timer.Tick += (s, e) =>
                 {
@@ -67,6 +73,33 @@ namespace Tests
                 Application.DoEvents();
             }
             return captions;
+        }
+    
+        /// <summary>
+        /// Serves body at /file on a free port of 127.0.0.1 (other paths answer 404); returns the
+        /// server's address.
+        /// </summary>
+        public static string Serve(byte[] body)
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            HttpListener server = new HttpListener();
+            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            server.Start();
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    HttpListenerContext c = server.GetContext();
+                    c.Response.StatusCode = c.Request.Url.AbsolutePath == "/file" ? 200 : 404;
+                    c.Response.ContentLength64 = c.Response.StatusCode == 200 ? body.Length : 0;
+                    c.Response.OutputStream.Write(body, 0, (int)c.Response.ContentLength64);
+                    c.Response.Close();
+                }
+            }) { IsBackground = true }.Start();
+            return "http://127.0.0.1:" + port + "/";
         }
     }
 }

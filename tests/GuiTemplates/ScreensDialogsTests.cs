@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -15,8 +13,6 @@ using LoginUiTest.LoginUi;
 using Telerik.WinControls.UI;
 using Xunit;
 
-// Windows of tests running side by side under Mono answer and block each other's modal boxes: one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests.GuiTemplates
 {
@@ -146,27 +142,6 @@ namespace Tests.GuiTemplates
             Assert.Equal(new[] { 10.0, 84, 5, 42 }, new[] { dialog.RangeStart, dialog.RangeEnd, dialog.RangeStartCorrected, dialog.RangeEndCorrected });
         }
 
-        /// <summary>Serves body at /file on a free local port; other paths answer 404.</summary>
-        private static string Serve(byte[] body)
-        {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = new HttpListener();
-            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.Start();
-            new Thread(() =>
-            {
-                HttpListenerContext c = server.GetContext();
-                c.Response.StatusCode = c.Request.Url.AbsolutePath == "/file" ? 200 : 404;
-                c.Response.ContentLength64 = c.Response.StatusCode == 200 ? body.Length : 0;
-                c.Response.OutputStream.Write(body, 0, (int)c.Response.ContentLength64);
-                c.Response.Close();
-            }) { IsBackground = true }.Start();
-            return "http://127.0.0.1:" + port + "/";
-        }
-
         /// <summary>Shows a download form for url and waits (at most 20 s) for its outcome.</summary>
         private static string Download(string url)
         {
@@ -190,7 +165,7 @@ namespace Tests.GuiTemplates
         [Fact]
         public void DownloadHandsOverTheFileTheServerSent()
         {
-            string url = Serve(new byte[70000].Select((b, i) => (byte)('a' + i % 26)).ToArray());
+            string url = Gui.Serve(new byte[70000].Select((b, i) => (byte)('a' + i % 26)).ToArray());
             string text = Download(url + "file");
             Assert.Equal(70000, text.Length);
             Assert.Equal("xyzab", text.Substring(23, 5));
@@ -199,7 +174,7 @@ namespace Tests.GuiTemplates
         [Fact]
         public void DownloadOfAMissingFileRaisesServerTimeout()
         {
-            Assert.Equal("timeout", Download(Serve(new byte[0]) + "missing"));
+            Assert.Equal("timeout", Download(Gui.Serve(new byte[0]) + "missing"));
         }
 
         [Fact]

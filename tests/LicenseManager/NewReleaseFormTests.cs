@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using GuiTemplates;
@@ -38,24 +36,7 @@ namespace Tests.LicenseManager
             LicenseManagerProperties.getInstance().InstallerShare = Share;
             LicenseManagerProperties.getInstance().ReplyEmailFolder = Path.Combine(Root, "replies");
 
-            // A local web server: /ok.exe answers 200, everything else 404.
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            HttpListener server = new HttpListener();
-            server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            server.Start();
-            new Thread(() =>
-            {
-                while (true)
-                {
-                    HttpListenerContext c = server.GetContext();
-                    c.Response.StatusCode = c.Request.Url.AbsolutePath == "/ok.exe" ? 200 : 404;
-                    c.Response.Close();
-                }
-            }) { IsBackground = true }.Start();
-            OkUrl = "http://127.0.0.1:" + port + "/ok.exe";
+            OkUrl = Gui.Serve(new byte[0]) + "file";
         }
 
         private static T Get<T>(Form form, string name) where T : Control
@@ -181,7 +162,7 @@ namespace Tests.LicenseManager
             using (NewReleaseForm form = Open(productSet ? p1 : null, null))
             {
                 Get<RadTextBoxControl>(form, "versionTextBox").Text = version;
-                Get<RadTextBoxControl>(form, "urlTextBox").Text = urlOk ? OkUrl : OkUrl.Replace("ok.exe", "missing.exe");
+                Get<RadTextBoxControl>(form, "urlTextBox").Text = urlOk ? OkUrl : OkUrl.Replace("file", "missing");
                 Notes(form).Text = notes;
                 Get<RadRadioButton>(form, "rdReleaseRadioButton").IsChecked = typeSet;
                 List<string> boxes = Run(() => Get<RadButton>(form, "publishButton").PerformClick(), null, answer);
