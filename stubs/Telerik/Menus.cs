@@ -120,22 +120,8 @@ namespace Telerik.WinControls.UI
         }
     }
 
-    public class RadArrowButtonElement : LightVisualElement
+    public class RadArrowButtonElement : FilledBorderedElement
     {
-        private BorderPrimitive border;
-        private FillPrimitive fill;
-
-        public BorderPrimitive Border => border;
-
-        public FillPrimitive Fill => fill;
-
-        protected override void CreateChildElements()
-        {
-            fill = new FillPrimitive();
-            border = new BorderPrimitive();
-            Children.Add(fill);
-            Children.Add(border);
-        }
     }
 
     public class RadDropDownButtonElement : LightVisualElement

@@ -216,3 +216,25 @@ namespace Telerik.WinControls.UI
         public Orientation Orientation { get; set; }
     }
 }
+
+namespace Telerik.WinControls.UI
+{
+    /// <summary>An element whose first two children are its fill and its border.</summary>
+    public class FilledBorderedElement : LightVisualElement
+    {
+        private BorderPrimitive border;
+        private FillPrimitive fill;
+
+        public BorderPrimitive Border => border;
+
+        public FillPrimitive Fill => fill;
+
+        protected override void CreateChildElements()
+        {
+            fill = new FillPrimitive();
+            border = new BorderPrimitive();
+            Children.Add(fill);
+            Children.Add(border);
+        }
+    }
+}

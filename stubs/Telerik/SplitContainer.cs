@@ -104,22 +104,8 @@ namespace Telerik.WinControls.UI
         }
     }
 
-    public class SplitPanelElement : LightVisualElement
+    public class SplitPanelElement : FilledBorderedElement
     {
-        private BorderPrimitive border;
-        private FillPrimitive fill;
-
-        public BorderPrimitive Border => border;
-
-        public FillPrimitive Fill => fill;
-
-        protected override void CreateChildElements()
-        {
-            fill = new FillPrimitive();
-            border = new BorderPrimitive();
-            Children.Add(fill);
-            Children.Add(border);
-        }
     }
 
     /// <summary>A Panel that a split container sizes by its SizeInfo; it draws its border.</summary>

@@ -18,25 +18,16 @@ namespace Telerik.WinControls.UI
         public bool UseDefaultDisabledPaint { get; set; } = true;
     }
 
-    public class RadTextBoxElement : LightVisualElement
+    public class RadTextBoxElement : FilledBorderedElement
     {
-        private BorderPrimitive border;
-        private FillPrimitive fill;
         private RadTextBoxItem textBoxItem;
-
-        public BorderPrimitive Border => border;
-
-        public FillPrimitive Fill => fill;
 
         public RadTextBoxItem TextBoxItem => textBoxItem;
 
         protected override void CreateChildElements()
         {
-            fill = new FillPrimitive();
-            border = new BorderPrimitive();
+            base.CreateChildElements();
             textBoxItem = new RadTextBoxItem();
-            Children.Add(fill);
-            Children.Add(border);
             Children.Add(textBoxItem);
         }
 
