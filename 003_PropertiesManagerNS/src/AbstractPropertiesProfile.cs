@@ -169,8 +169,10 @@ namespace PropertiesManagerNS
             try
             {
                 dest = dest.Replace("\\", "/");
+                Boolean wasEditable = editable.get();
                 editable.set(!asReadOnly);
                 ProfileSerializer.serializeProfile(this, dest);
+                editable.set(wasEditable);
                 _changed = false;
             }
             catch (Exception e)

@@ -333,7 +333,7 @@ namespace Telerik.WinControls.UI
             List<string> rejected = new List<string>();
             if (end >= 0)
             {
-                HashSet<string> known = new HashSet<string>(Items.Select(x => x.Text));
+                List<string> known = Items.Select(x => x.Text).ToList();
                 foreach (string part in text.Substring(0, end).Split(Delimiter))
                 {
                     string token = part.Trim();
@@ -341,7 +341,7 @@ namespace Telerik.WinControls.UI
                     {
                         continue;
                     }
-                    if (validate && !known.Contains(token))
+                    if (validate && !known.Remove(token))
                     {
                         TokenValidatingEventArgs args = new TokenValidatingEventArgs(token);
                         TokenValidating?.Invoke(this, args);
@@ -411,8 +411,8 @@ namespace Telerik.WinControls.UI
         {
             string text = Text ?? "";
             string head = text.Substring(0, text.LastIndexOf(Delimiter) + 1);
-            Text = head + item.Text + Delimiter;
-            SelectionStart = Text.Length;
+            SetTextQuietly(head + item.Text + Delimiter);
+            UpdateTokens(true);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +9,7 @@ using PropertiesManagerNS;
 using PropertiesManagerNS.GUIElements;
 using PropertiesManagerNS.PropertyItems;
 using Telerik.WinControls.UI;
+using TokenizedParsingEditor.RuleEditor;
 using Xunit;
 
 namespace Tests.PropertiesManager
@@ -154,6 +156,88 @@ namespace Tests.PropertiesManager
             {
                 Assert.Equal("mine (default)", SchemaList(form).SelectedNode.Text);
                 Assert.Equal("7.5", Editor(form, "Buffer").Text);
+            }
+        }
+
+        private static void SetAsDefault(Form form)
+        {
+            PropertiesSchemaPanel schemas = Gui.All<PropertiesSchemaPanel>(form).Single();
+            ((RadMenuItem)typeof(PropertiesSchemaPanel).GetField("setDefaultItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(schemas)).PerformClick();
+        }
+
+        [Fact]
+        public void RemoveActsOnTheStoredDefaultAndThenSelectsTheDefaultSchema()
+        {
+            using (Form form = Start())
+            {
+                SaveAs(form, "mine");
+                SetAsDefault(form);
+                SaveAs(form, "other");
+                Assert.Empty(Gui.Answer(() => ClickLink(form, "Remove")));
+                Assert.Equal("mine (default)", SchemaList(form).SelectedNode.Text);
+            }
+            using (Form form = Start())
+            {
+                Assert.Equal("mine (default)", SchemaList(form).SelectedNode.Text);
+                Assert.Empty(Gui.Answer(() => ClickLink(form, "Remove")));
+                Assert.False(File.Exists("mine.prop"));
+                Assert.Equal("test", SchemaList(form).SelectedNode.Text);
+                Assert.Equal(new[] { "Permission Denied" }, Gui.Answer(() => Gui.Raise(SchemaList(form), "OnKeyDown", new KeyEventArgs(Keys.Delete))));
+                Assert.True(File.Exists("test.prop"));
+            }
+        }
+
+        [Fact]
+        public void OverwritingASchemaKeepsOneNodeShowingTheNewValues()
+        {
+            using (Form form = Start())
+            {
+                SaveAs(form, "mine");
+                SchemaList(form).SelectedNode = SchemaList(form).Nodes[0];
+                Edit(form, "Buffer", "5.19");
+                Assert.Equal(new[] { "Overwrite Schema" }, Gui.Answer(() => SaveAs(form, "mine"), DialogResult.Yes));
+                Assert.Equal(new[] { "test", "mine" }, SchemaList(form).Nodes.Cast<RadTreeNode>().Select(n => n.Text));
+                Assert.Equal("mine", SchemaList(form).SelectedNode.Text);
+                Assert.Equal("5.19", Editor(form, "Buffer").Text);
+            }
+        }
+
+        [Fact]
+        public void AnAutofillBoxRefusesATokenTypedTwice()
+        {
+            StringAutoFillProperty columns = new StringAutoFillProperty("", "Columns");
+            columns.setPossibleChoices(new[] { "mz", "rt" });
+            StringAutofillPropertyItem item = new StringAutofillPropertyItem(ref columns, SoftwareVersionType.NONE, true, null);
+            using (Form form = new Form())
+            {
+                Control box = item.getControlElement();
+                form.Controls.Add(box);
+                form.Show();
+                box.Focus();
+                box.Text = "mz$";
+                box.Text = "mz$rt$";
+                Assert.Single(Gui.Answer(() => box.Text = "mz$rt$mz$"));
+                Assert.Equal("mz$rt$", columns.get());
+            }
+        }
+
+        [Fact]
+        public void TheRuleDialogRefusesATokenNotOfferedUnlessCustomTokensAreAllowed()
+        {
+            HashSet<string> keywords = new HashSet<string> { "[Peptide]", "[Charge]" };
+            using (ParsingRuleEditorForm strict = new ParsingRuleEditorForm(keywords, null, false, false, true) { ParsingRuleString = "[Peptide]$free" })
+            {
+                strict.Show();
+                strict.DialogResult = DialogResult.OK;
+                Assert.Single(Gui.Answer(() => strict.Close()));
+                Assert.True(strict.Visible);
+            }
+            using (ParsingRuleEditorForm open = new ParsingRuleEditorForm(keywords, null, true, false, false) { ParsingRuleString = "[Peptide]$free" })
+            {
+                open.Show();
+                open.DialogResult = DialogResult.OK;
+                Assert.Empty(Gui.Answer(() => open.Close()));
+                Assert.False(open.Visible);
             }
         }
 

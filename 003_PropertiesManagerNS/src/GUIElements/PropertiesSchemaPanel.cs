@@ -41,7 +41,6 @@ namespace PropertiesManagerNS.GUIElements {
 			this.readonlyMode = readonlyMode;
 			init(profile);
 			defaultSchema = profile;
-			selectedSchema = profile;
 		}
 
 		internal Color SplitElementColor
@@ -214,6 +213,7 @@ namespace PropertiesManagerNS.GUIElements {
 			if (node != null)
 			{
 				((SchemaNode)node).setProfile(profile);
+				if (fileList.SelectedNode == node) FileList_SelectedNodeChanged(fileList, new RadTreeViewEventArgs(node));
 			}
 			else
 			{
@@ -336,10 +336,7 @@ namespace PropertiesManagerNS.GUIElements {
 						// Reloaded from the copied path so the node's profile points at the file
 						// in the schemas directory, not the import source.
 						p = AbstractPropertiesProfile.load(path, getDefaultSchemaType());
-						SchemaNode node = new SchemaNode(p);
-						fileList.Nodes.Add(node);
-						fileList.Sort();
-						fileList.SelectedNode = node;
+						setSelectedSchema(p);
 					}
 				}
 			}
@@ -553,6 +550,7 @@ namespace PropertiesManagerNS.GUIElements {
 		{
 			if (!String.IsNullOrEmpty(schemaName))
 			{
+				defaultSchemaName = schemaName;
 				DefaultSettingsSchemaManager.AddOrRefreshEntry(defaultSchema, schemaName);
 				foreach (SchemaNode node in fileList.Nodes)
 				{
@@ -640,6 +638,10 @@ namespace PropertiesManagerNS.GUIElements {
 				{
 					defaultNode = node;
 				}
+			}
+			if (defaultNode == null)
+			{
+				defaultNode = (SchemaNode)getNodeByName(Path.GetFileNameWithoutExtension(defaultSchema.defaultDestination()));
 			}
 			if (defaultNode != null)
 			{
@@ -805,13 +807,7 @@ namespace PropertiesManagerNS.GUIElements {
 					// The saved file is reloaded so the new node holds a profile bound to the new
 					// file rather than the one it was copied from.
 					p = AbstractPropertiesProfile.load(fileName);
-					SchemaNode newSchemaNode = new SchemaNode(p);
-					fileList.Nodes.Add(newSchemaNode);
-					fileList.Sort();
-					if (newSchemaNode != null)
-					{
-						fileList.SelectedNode = newSchemaNode;
-					}
+					setSelectedSchema(p);
 				}
 			}
 			else
