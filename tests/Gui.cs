@@ -76,10 +76,10 @@ namespace Tests
         }
     
         /// <summary>
-        /// Serves body at /file on a free port of 127.0.0.1 (other paths answer 404); returns the
+        /// Serves body at path (/file) on a free port of 127.0.0.1 (other paths answer 404); returns the
         /// server's address.
         /// </summary>
-        public static string Serve(byte[] body)
+        public static string Serve(byte[] body, string path = "/file")
         {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
@@ -93,7 +93,7 @@ namespace Tests
                 while (true)
                 {
                     HttpListenerContext c = server.GetContext();
-                    c.Response.StatusCode = c.Request.Url.AbsolutePath == "/file" ? 200 : 404;
+                    c.Response.StatusCode = c.Request.Url.AbsolutePath == path ? 200 : 404;
                     c.Response.ContentLength64 = c.Response.StatusCode == 200 ? body.Length : 0;
                     c.Response.OutputStream.Write(body, 0, (int)c.Response.ContentLength64);
                     c.Response.Close();

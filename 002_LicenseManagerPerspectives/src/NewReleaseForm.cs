@@ -221,7 +221,7 @@ namespace LicenseManager.Perspectives {
                     this.versionTextBox.Text = "";
                 }
                 
-                this.urlTextBox.Text = installerPath.Replace(filesFensatixCh, "http://files.example").Replace("\\", "/");
+                this.urlTextBox.Text = installerPath.Replace(filesFensatixCh, LicenseManagerProperties.getInstance().getInstallerURL("http://files.example")).Replace("\\", "/");
             }
             // The handler unsubscribes itself, so the installer picker runs only on the first
             // show.

@@ -147,6 +147,27 @@ namespace Tests.LicenseManager
             }
         }
 
+        [Fact]
+        public void InstallerPicker_FillsTheUrlFromTheSetting_AndPublishes()
+        {
+            LicenseManagerProperties.getInstance().InstallerURL = Gui.Serve(new byte[0], "/Prod/App_1.2.3.4.exe");
+            Product p1 = RegDbDAO_LocalCacheWrapper.Instance.getAllProducts().First(p => p.ProductID == "P1");
+            ProductRelease template = new ProductRelease("P1", "http://localhost/t.exe", "1.2.3.4 notes", "1.0.0.0", DateTime.Now, true, true);
+            try
+            {
+                using (NewReleaseForm form = Open(p1, template, Path.Combine(Share, "Prod/App_1.2.3.4.exe")))
+                {
+                    Get<RadRadioButton>(form, "officialReleaseRadioButton").PerformClick();
+                    Assert.Empty(Run(() => Get<RadButton>(form, "publishButton").PerformClick()));
+                    Assert.Equal(LicenseManagerProperties.getInstance().InstallerURL + "Prod/App_1.2.3.4.exe", form.getRelease().UpdateURL);
+                }
+            }
+            finally
+            {
+                LicenseManagerProperties.getInstance().InstallerURL = null;
+            }
+        }
+
         // Each row fails one check; the message boxes expected are those of the checks up to it, in order.
         [Theory]
         [InlineData("1.1", "", false, false, false, DialogResult.No, "Correct Version Number?", null)]

@@ -16,6 +16,9 @@ namespace LicenseManager {
         /// <summary>The share installers are published from ("InstallerShare"); null when not set.</summary>
         public String InstallerShare = folder("InstallerShare");
 
+        /// <summary>The address the installer share is served at ("InstallerURL"); null when not set.</summary>
+        public String InstallerURL = ConfigurationManager.AppSettings["InstallerURL"];
+
         public static LicenseManagerProperties getInstance() {
             return instance ?? (instance = new LicenseManagerProperties());
         }
@@ -27,6 +30,11 @@ namespace LicenseManager {
         /// <summary>The installer share set, else the given fixed path.</summary>
         public String getInstallerShare(String fixedPath) {
             return InstallerShare ?? fixedPath;
+        }
+
+        /// <summary>The installer address set, else the given fixed address.</summary>
+        public String getInstallerURL(String fixedUrl) {
+            return String.IsNullOrEmpty(InstallerURL) ? fixedUrl : InstallerURL.TrimEnd('/');
         }
 
         private static String folder(String key) {
