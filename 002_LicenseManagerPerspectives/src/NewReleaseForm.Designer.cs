@@ -197,7 +197,7 @@ namespace LicenseManager.Perspectives {
             // 
             // 
             this.RootElement.StringAlignment = System.Drawing.StringAlignment.Near;
-            this.Size = new System.Drawing.Size(648, 430);
+            this.ClientSize = new System.Drawing.Size(648, 430);
             this.Controls.Add(this.productTypeLabel);
             this.Controls.Add(this.releaseTypeLabel);
             this.Controls.Add(this.rdReleaseRadioButton);
