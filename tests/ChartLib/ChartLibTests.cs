@@ -80,6 +80,17 @@ namespace Tests.ChartLib
         }
 
         [Fact]
+        public void BoxPlotValueOnAFenceEndsTheWhisker()
+        {
+            // Quartiles 2 and 6 give the upper fence 12; quartiles 4 and 8 give the lower fence -2.
+            var upper = new SimpleBoxPlotDataEntry(1, new double[] { 2, 2, 2, 4, 4, 6, 6, 12 }, "u");
+            var lower = new SimpleBoxPlotDataEntry(1, new double[] { -2, 4, 4, 4, 6, 6, 8, 8 }, "l");
+            Assert.Equal(new double[] { 12, -2 }, new[] { upper.getUpperWhiskers(), lower.getLowerWhiskers() });
+            Assert.Empty(upper.getMaxValues());
+            Assert.Empty(lower.getMinValues());
+        }
+
+        [Fact]
         public void AxisScalesMapValuesToLabels()
         {
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;

@@ -128,7 +128,7 @@ namespace ChartLib.Elements.BoxPlot
                 // Outlier fences at 1.5 IQR: q1 2 and q3 6 give fences -4 and 12.
                 double uBound = q3 + IQR(false) * 1.5;
                 double lBound = q1 - IQR(false) * 1.5;
-                // Whiskers start at the quartiles and only extend to data inside the fences.
+                // Whiskers start at the quartiles and only extend to data inside or on the fences.
                 lowerWhiskers = q1;
                 upperWhiskers = q3;
 
@@ -155,11 +155,11 @@ namespace ChartLib.Elements.BoxPlot
         {
             for (int i = 0; i < data.Length; i++)
             {
-                if (data[i] > lowerBound && data[i] < q1)
+                if (data[i] >= lowerBound && data[i] < q1)
                 {
                     lowerWhiskers = Math.Min(data[i], lowerWhiskers);
                 }
-                if (data[i] < upperBound && data[i] > q3)
+                if (data[i] <= upperBound && data[i] > q3)
                 {
                     upperWhiskers = Math.Max(data[i], upperWhiskers);
                 }
