@@ -74,21 +74,21 @@ namespace Tests.PelbeRex
         }
 
         [Fact]
-        public void AMissingTemplateValueDoesNotSpoilTheScalingOfOtherGroups()
+        public void AMissingSlaveValueLeavesItsPairOutOfBothSums()
         {
             Parent run1 = new Parent(1), run2 = new Parent(2);
-            // Run 1 is the template (no key missing); its y1 is not measured, run 2's y1 is 0.
-            Child slaveY2 = Entity(run2, "y2", 100);
+            // Run 2 is the template; run 1's a is not measured, so only b pairs: run 1 scales by 100 / 200.
+            Child a1 = Entity(run1, "a", double.NaN), b1 = Entity(run1, "b", 200);
             List<IGroup<string, int>> all = new List<IGroup<string, int>>
             {
-                Entity(run1, "y1", double.NaN), Entity(run1, "y2", 200), Entity(run1, "y3", 400),
-                Entity(run2, "y1", 0), slaveY2
+                a1, b1, Entity(run2, "a", 50), Entity(run2, "b", 100), Entity(run2, "c", 400)
             };
             RelativeQuantityCalculator<string, int> calc = new RelativeQuantityCalculator<string, int>();
             calc.setNormalizedBasePeak(all);
 
-            // y2 averages 150 over both runs; run 2 scales by 200 / 100; the base is run 1's y3, 400.
-            Assert.Equal(75, calc.getRelativeQuantity(slaveY2), 1e-9);
+            // a averages 50 and b 150 over both runs, halved; the base is run 2's c, 400.
+            Assert.Equal(6.25, calc.getRelativeQuantity(a1), 1e-9);
+            Assert.Equal(18.75, calc.getRelativeQuantity(b1), 1e-9);
         }
 
         [Theory]

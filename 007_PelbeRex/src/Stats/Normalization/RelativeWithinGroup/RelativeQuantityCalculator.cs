@@ -347,7 +347,8 @@ namespace PelbeRex.Stats.Normalization.RelativeWithinGroup
 
         /// <summary>
         /// Sums the raw observed quantities over keys shared by the slave and template groups.
-        /// Each sum leaves out its own NaN values.
+        /// Template values are added only when the slave value is not NaN, so both sums cover the
+        /// same pairs.
         /// </summary>
         private void getCommonSetSums(ref double slaveQuantitySum, ref double templateQuantitySum, K slaveKey)
         {
@@ -373,7 +374,7 @@ namespace PelbeRex.Stats.Normalization.RelativeWithinGroup
                                 slaveQuantitySum += slaveQuantityBalance;
                             }
 
-                            if (!double.IsNaN(templateQuantityBalance))
+                            if (!double.IsNaN(slaveQuantityBalance))
                             {
                                 templateQuantitySum += templateQuantityBalance;
                             }
