@@ -129,6 +129,15 @@ namespace Tests.GuiTemplates
                 Assert.Equal("summary", Title(wizard));
         }
 
+        [Fact]
+        public void WizardPageFillsThePageArea()
+        {
+            Step step = new Step("name");
+            TELVOTROWizardForm<Order> wizard = Wizard(new Order(), SoftwareVersionType.NONE, step);
+            Assert.Equal(step.Parent.ClientSize, step.Size);
+            wizard.Close();
+        }
+
         private class Deinstallation : ADeinstallationForm
         {
             public static string Root;

@@ -14,6 +14,11 @@ namespace GuiTemplates.TELVOTROWizard
 
         public TELVOTROWizardForm<ResultObject> ParentWizard { get; set; }
 
+        protected AWizardPage()
+        {
+            Dock = DockStyle.Fill;
+        }
+
         /// <summary>
         /// Pages above the wizard's edition are left out.
         /// </summary>
