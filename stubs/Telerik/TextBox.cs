@@ -50,6 +50,11 @@ namespace Telerik.WinControls.UI
         private bool reverting;
         private bool changing;
 
+        public RadTextBox()
+        {
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+        }
+
         /// <summary>While TextChanging is raised, Text still gives the text before the change.</summary>
         public override string Text
         {
