@@ -400,6 +400,7 @@ namespace Telerik.WinControls.UI
                 }
             };
             view.DrawNode += View_DrawNode;
+            view.Paint += View_Paint;
             view.MouseDoubleClick += (s, e) => OnMouseDoubleClick(e);
             view.KeyDown += (s, e) => OnKeyDown(e);
             view.KeyUp += (s, e) => OnKeyUp(e);
@@ -623,6 +624,25 @@ namespace Telerik.WinControls.UI
             ElementPainter.Paint(e.Graphics, element, r, selected ? SystemColors.HighlightText : node.ForeColor);
         }
 
+        /// <summary>Over the tick the view draws for an Indeterminate node (its Checked is true), a filled square.</summary>
+        private void View_Paint(object sender, PaintEventArgs e)
+        {
+            for (TreeNode tn = view.TopNode; view.CheckBoxes && tn != null && tn.Bounds.Top < view.ClientSize.Height; tn = tn.NextVisibleNode)
+            {
+                if (NodeOf(tn)?.CheckState == ToggleState.Indeterminate)
+                {
+                    // Where the view puts the box: left of the node's image, centred in the row.
+                    int left = tn.Bounds.Left + 5 - view.Indent - (view.ImageList != null ? view.ImageList.ImageSize.Width + 3 : 0);
+                    int middle = tn.Bounds.Top + tn.Bounds.Height / 2;
+                    using (SolidBrush back = new SolidBrush(view.BackColor))
+                    {
+                        e.Graphics.FillRectangle(back, left + 2, middle - 2, 8, 8);
+                    }
+                    e.Graphics.FillRectangle(Brushes.Black, left + 3, middle - 1, 6, 6);
+                }
+            }
+        }
+
         private void View_MouseClick(object sender, MouseEventArgs e)
         {
             TreeNode tn = view.GetNodeAt(e.Location);
@@ -702,6 +722,7 @@ namespace Telerik.WinControls.UI
                         : parent.Nodes.All(x => x.CheckState == ToggleState.Off) ? ToggleState.Off : ToggleState.Indeterminate;
                     SetCheckState(parent, state, false);
                 }
+                view.Invalidate();
             }
             syncing = false;
         }
