@@ -169,7 +169,7 @@ namespace Telerik.WinControls.UI
         }
     }
 
-    /// <summary>A Button (so it is an IButtonControl) whose child 0 is its button element.</summary>
+    /// <summary>A Button (so it is an IButtonControl) whose child 0 is its button element; the element's fill is its back colour.</summary>
     public class RadButton : Button, ISupportInitialize
     {
         private RootRadElement rootElement;
@@ -184,6 +184,7 @@ namespace Telerik.WinControls.UI
                     rootElement = new RootRadElement(this);
                     buttonElement = new RadButtonElement();
                     buttonElement.Host = this;
+                    buttonElement.ButtonFillElement.Host = this;
                     rootElement.Children.Add(buttonElement);
                 }
                 return rootElement;
