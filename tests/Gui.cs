@@ -41,6 +41,22 @@ namespace Tests
         }
 
         /// <summary>
+        /// Types text into a control as the window system hands keys on: for each character a
+        /// key-down, the character and a key-up message ('\r' is Enter).
+        /// </summary>
+        public static void Type(Control control, string text)
+        {
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (char ch in text)
+            {
+                Keys key = ch == '\r' ? Keys.Return : (Keys)char.ToUpperInvariant(ch);
+                foreach (int msg in new[] { 0x100, 0x102, 0x101 }) // WM_KEYDOWN, WM_CHAR, WM_KEYUP
+                    wndProc.Invoke(control, new object[] { Message.Create(control.Handle, msg, (IntPtr)(msg == 0x102 ? ch : (int)key), IntPtr.Zero) });
+            }
+            Application.DoEvents();
+        }
+
+        /// <summary>
         /// Runs act while a timer answers every modal box it opens with the button named answer (OK
         /// where there is none); a file dialog gets fileName and its Open/Save button. Returns the
         /// message boxes' captions in order.

@@ -30,6 +30,7 @@ namespace GuiTemplates {
                 panel.Controls.Add(label);
                 AutoReplaceWhitespaceWithUnderscore = true;
                 Controls.Add(panel);
+                Height += panel.Height;
             }
         }
 
@@ -98,6 +99,7 @@ namespace GuiTemplates {
         private void textInputBox_KeyDown(object sender, KeyEventArgs e) {
             if (e.KeyData == Keys.Return) {
                 if (closeOnEnterButton) {
+                    e.SuppressKeyPress = true;
                     okLink_Click(okLink, null);
                 }
             }

@@ -81,6 +81,35 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
+        public void TextInputWithAMessageShowsAUsableBox()
+        {
+            SimpleTextInputForm form = new SimpleTextInputForm("Rename", "old", "Enter the new name:", new Regex(@"[\w-]+"), true, true);
+            RadTextBox box = Gui.All<RadTextBox>(form).Single();
+            Rectangle shown = Rectangle.Empty;
+            Assert.Equal(DialogResult.OK, Dialog(form, () =>
+            {
+                shown = Rectangle.Intersect(box.Bounds, box.Parent.ClientRectangle);
+                box.Text = "new";
+                Click(Link(form, "OK"));
+            }));
+            Assert.True(shown.Height >= box.PreferredHeight, shown.Height + " px shown");
+            Assert.Equal("new", form.getUserInputText());
+        }
+
+        [Fact]
+        public void TextInputRefusedEnterLeavesTheText()
+        {
+            SimpleTextInputForm form = new SimpleTextInputForm("Name", "", new Regex("[A-Za-z0-9_]*"), true, true);
+            Dialog(form, () =>
+            {
+                Gui.Type(Gui.All<RadTextBox>(form).Single(), "\rabc\r");
+                if (form.Visible)
+                    Click(Link(form, "Cancel"));
+            });
+            Assert.Equal("abc", form.getUserInputText());
+        }
+
+        [Fact]
         public void ReorderSortsByTheOfferedOrderAndHandsBackTheCallersObjects()
         {
             List<ReorderRunsForm.OrderingItem> items = new[] { "run C", "run A", "run B" }
