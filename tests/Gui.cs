@@ -92,10 +92,10 @@ namespace Tests
         }
     
         /// <summary>
-        /// Serves body at path (/file) on a free port of 127.0.0.1 (other paths answer 404); returns the
-        /// server's address.
+        /// Serves body at path (/file) on a free port of 127.0.0.1 (other paths answer 404), each
+        /// answer after delay ms; returns the server's address.
         /// </summary>
-        public static string Serve(byte[] body, string path = "/file")
+        public static string Serve(byte[] body, string path = "/file", int delay = 0)
         {
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
@@ -109,6 +109,7 @@ namespace Tests
                 while (true)
                 {
                     HttpListenerContext c = server.GetContext();
+                    Thread.Sleep(delay);
                     c.Response.StatusCode = c.Request.Url.AbsolutePath == path ? 200 : 404;
                     c.Response.ContentLength64 = c.Response.StatusCode == 200 ? body.Length : 0;
                     c.Response.OutputStream.Write(body, 0, (int)c.Response.ContentLength64);

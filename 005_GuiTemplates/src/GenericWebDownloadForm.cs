@@ -14,6 +14,7 @@ namespace GuiTemplates
         private string url;
         private long contentLength;
         private string temporaryDestination;
+        private WebClient client;
 
         public event EventHandler<Stream> ServerResponded;
 
@@ -34,6 +35,7 @@ namespace GuiTemplates
             // The download starts only once the form is shown, so there is a window handle for
             // Invoke to marshal progress and messages onto.
             this.Shown += GenericWebDownloadForm_Shown;
+            this.cancelLink.Click += cancelLink_Click;
             this.Message = "Connecting to server...\n" + url;
         }
 
@@ -41,6 +43,11 @@ namespace GuiTemplates
         {
             // Runs off the UI thread. All control updates go through Invoke.
             Task.Factory.StartNew(() => start());
+        }
+
+        private void cancelLink_Click(object sender, EventArgs e)
+        {
+            client?.CancelAsync();
         }
 
         public string Message { get { return this.messageBox.Text; } set { setMessage(value); } }
@@ -60,7 +67,7 @@ namespace GuiTemplates
 
         private void start()
         {
-            WebClient client = new WebClient();
+            client = new WebClient();
             try
             {
                 client.DownloadProgressChanged += client_DownloadProgressChanged;
@@ -79,8 +86,8 @@ namespace GuiTemplates
         private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
             // Subscribers get an open read-only stream on the temporary file and must close it.
-            // A failed download (no answer, error status) raises ServerTimeout instead. The form
-            // disposes itself right after.
+            // A failed or cancelled download (no answer, error status, Cancel) raises
+            // ServerTimeout instead. The form disposes itself right after.
             if (e.Error != null)
             {
                 if (this.ServerTimeout != null)

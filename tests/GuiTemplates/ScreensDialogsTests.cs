@@ -171,8 +171,8 @@ namespace Tests.GuiTemplates
             Assert.Equal(new[] { 10.0, 84, 5, 42 }, new[] { dialog.RangeStart, dialog.RangeEnd, dialog.RangeStartCorrected, dialog.RangeEndCorrected });
         }
 
-        /// <summary>Shows a download form for url and waits (at most 20 s) for its outcome.</summary>
-        private static string Download(string url)
+        /// <summary>Shows a download form for url, with cancel clicks Cancel after 0.5 s, and waits (at most 20 s) for its outcome.</summary>
+        private static string Download(string url, bool cancel = false)
         {
             string outcome = null;
             GenericWebDownloadForm form = new GenericWebDownloadForm(url);
@@ -186,6 +186,8 @@ namespace Tests.GuiTemplates
             for (int i = 0; i < 100 && outcome == null; i++)
             {
                 Application.DoEvents();
+                if (cancel && i == 10)
+                    Click(Link(form, "Cancel"));
                 Thread.Sleep(50);
             }
             return outcome;
@@ -204,6 +206,12 @@ namespace Tests.GuiTemplates
         public void DownloadOfAMissingFileRaisesServerTimeout()
         {
             Assert.Equal("timeout", Download(Gui.Serve(new byte[0]) + "missing"));
+        }
+
+        [Fact]
+        public void DownloadCancelEndsItWithServerTimeout()
+        {
+            Assert.Equal("timeout", Download(Gui.Serve(new byte[10], delay: 2000) + "file", true));
         }
 
         [Fact]
