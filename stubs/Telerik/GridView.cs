@@ -448,6 +448,7 @@ namespace Telerik.WinControls.UI
         private BaseGridBehavior gridBehavior;
         private readonly List<FilterTextBox> filterBoxes = new List<FilterTextBox>();
         private int plainHeaderHeight;
+        private bool hidingRows;
 
         public RadGridView()
         {
@@ -601,19 +602,25 @@ namespace Telerik.WinControls.UI
                 string filter = b.Cell.Value as string;
                 return string.IsNullOrEmpty(filter) || (Convert.ToString(row.Cells[b.Cell.ColumnIndex].Value) ?? "").IndexOf(filter, StringComparison.CurrentCultureIgnoreCase) >= 0;
             }));
-            // The current row cannot be hidden: the current cell moves to a row that stays.
+            foreach (DataGridViewRow row in shown.Keys.Where(row => shown[row]))
+            {
+                row.Visible = true;
+            }
+            // The current row cannot be hidden: the current cell moves to a row that stays (shown above, as
+            // the cell moves on past hidden rows).
             if (CurrentCell != null && !shown[CurrentCell.OwningRow])
             {
                 DataGridViewRow stay = shown.Keys.FirstOrDefault(row => shown[row] && !row.IsNewRow);
                 CurrentCell = stay?.Cells[CurrentCell.ColumnIndex];
             }
-            CurrencyManager binding = DataSource != null ? BindingContext[DataSource, DataMember] as CurrencyManager : null;
-            binding?.SuspendBinding();
-            foreach (KeyValuePair<DataGridViewRow, bool> pair in shown)
+            // Nor can the row at the binding position, which stays where it is when no row is left: the rows are
+            // hidden with the binding out of sight.
+            hidingRows = true;
+            foreach (DataGridViewRow row in shown.Keys.Where(row => !shown[row]))
             {
-                pair.Key.Visible = pair.Value;
+                row.Visible = false;
             }
-            binding?.ResumeBinding();
+            hidingRows = false;
             Invalidate();
         }
 
@@ -697,6 +704,12 @@ namespace Telerik.WinControls.UI
                 return true;
             }
             return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        public override BindingContext BindingContext
+        {
+            get { return hidingRows ? null : base.BindingContext; }
+            set { base.BindingContext = value; }
         }
 
         internal void FilterValueChanged(GridFilterCellElement cell)

@@ -197,6 +197,22 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
+        public void BoundGridFiltersAwayTheCurrentRow()
+        {
+            GridViewWithTimeDelayTemplate grid = Fill(new GridViewWithTimeDelayTemplate { EnableDelay = false });
+            grid.enableFiltering();
+            using (Host.Show(grid))
+            {
+                TextBox organism = Gui.All<TextBox>(grid).ElementAt(1);
+                organism.Text = "Human";
+                organism.Text = "Mouse";
+                Assert.Equal(new[] { 1 }, Shown(grid));
+                organism.Text = "mousex";
+                Assert.Empty(Shown(grid));
+            }
+        }
+
+        [Fact]
         public void HeaderClickSelectsTheWholeColumn()
         {
             GridViewTemplate grid = Fill(new GridViewTemplate());
