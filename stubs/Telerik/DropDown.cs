@@ -769,10 +769,10 @@ namespace Telerik.WinControls.UI
 
         void IListItemOwner.ItemInserted(int index, RadListDataItem item)
         {
+            RadListVisualItem visual = DropDownListElement.ListElement.CreateVisualItem(this, item, CreatingVisualListItem);
             syncing = true;
             base.Items.Insert(index, item);
             syncing = false;
-            RadListVisualItem visual = DropDownListElement.ListElement.CreateVisualItem(this, item, CreatingVisualListItem);
             if (visual.GetType() != typeof(RadListVisualItem))
             {
                 DrawMode = DrawMode.OwnerDrawFixed;
@@ -922,6 +922,9 @@ namespace Telerik.WinControls.UI
 
         void IListItemOwner.ItemInserted(int index, RadListDataItem item)
         {
+            // The visual item comes first: the list box may draw the item as soon as it holds it.
+            RadListVisualItem visual = listElement.CreateVisualItem(this, item, CreatingVisualListItem);
+            VisualItemFormatting?.Invoke(this, new VisualItemFormattingEventArgs(visual));
             syncing = true;
             base.Items.Insert(index, item);
             if (item.Selected)
@@ -929,8 +932,6 @@ namespace Telerik.WinControls.UI
                 SetSelected(index, true);
             }
             syncing = false;
-            RadListVisualItem visual = listElement.CreateVisualItem(this, item, CreatingVisualListItem);
-            VisualItemFormatting?.Invoke(this, new VisualItemFormattingEventArgs(visual));
             if (visual.GetType() != typeof(RadListVisualItem))
             {
                 DrawMode = DrawMode.OwnerDrawFixed;

@@ -73,6 +73,19 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
+        public void ItemAddedToAShownListShowsAndTheWindowStays()
+        {
+            RadListControlTemplate log = new RadListControlTemplate();
+            using (Form form = Host.Show(log))
+            {
+                log.Items.Add(new RadListDataItem("run 1"));
+                Application.DoEvents();
+                Assert.False(form.IsDisposed);
+                Assert.Equal("run 1", log.Items[0].VisualItem.Text);
+            }
+        }
+
+        [Fact]
         public void SelectionBoxesMoveItemsAndHideFilteredOnes()
         {
             MultiSelectionListBoxes boxes = new MultiSelectionListBoxes(new List<string> { "red", "green", "blue" });
