@@ -35,6 +35,9 @@ namespace Telerik.WinControls.UI
 
         public bool CheckOnClick { get; set; }
 
+        /// <summary>Shown at the right of the item, where a shortcut is.</summary>
+        public string HintText { get; set; }
+
         /// <summary>The ToolStripMenuItem showing this item, brought up to date.</summary>
         internal ToolStripMenuItem View
         {
@@ -49,6 +52,9 @@ namespace Telerik.WinControls.UI
                 view.Enabled = Enabled;
                 view.CheckOnClick = CheckOnClick;
                 view.ToolTipText = ToolTipText;
+                view.ShortcutKeyDisplayString = HintText;
+                // Mono lays the hint over the end of the text: room for it once more.
+                view.Padding = new Padding(0, 0, string.IsNullOrEmpty(HintText) ? 0 : TextRenderer.MeasureText(HintText, view.Font).Width, 0);
                 return view;
             }
         }

@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using EnvironmentVariables;
 using GuiTemplates;
 using GuiTemplates.Coloring;
 using GuiTemplates.ProgressBarPanel;
+using PropertiesManagerNS;
+using PropertiesManagerNS.GUIElements;
 using Telerik.WinControls.UI;
 using Xunit;
 
@@ -124,6 +128,32 @@ namespace Tests.GuiTemplates
             button.Enabled = true;
             button.PerformClick();
             Assert.Equal(new[] { "Manual", "Manual" }, clicks);
+        }
+
+        [Fact]
+        public void MenuShortcutRunsItsItemWhereTheMenusControlHasTheFocus()
+        {
+            string oldDirectory = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            DefaultSettingsSchemaManager.BuildInstance(".");
+            try
+            {
+                using (Form form = new Form1())
+                {
+                    form.Show();
+                    PropertiesSchemaPanel panel = Gui.All<PropertiesSchemaPanel>(form).Single();
+                    RadTreeView schemas = Gui.All<RadTreeView>(panel).Single();
+                    schemas.SelectedNode = schemas.Nodes[0];
+                    Gui.Raise(schemas, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+                    ((RadContextMenu)typeof(PropertiesSchemaPanel).GetField("schemaContextMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).DropDown.Close();
+                    Gui.Raise(schemas, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.D));
+                    Assert.Equal("test (default)", schemas.Nodes[0].Text);
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = oldDirectory;
+            }
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using EnvironmentVariables;
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Telerik.WinControls.UI;
 
@@ -15,6 +17,10 @@ namespace GuiTemplates.VersionedContextMenuControls
         {
             MinimumVersion = minimumVersion;
             Shortcut = keyboardShortcut | (control ? Keys.Control : Keys.None) | (shift ? Keys.Shift : Keys.None) | (alt ? Keys.Alt : Keys.None);
+            if (keyboardShortcut != Keys.None)
+            {
+                HintText = new KeysConverter().ConvertToString(Shortcut);
+            }
         }
 
         public SoftwareVersionType MinimumVersion { get; private set; }
@@ -23,7 +29,8 @@ namespace GuiTemplates.VersionedContextMenuControls
     }
 
     /// <summary>
-    /// A context menu for one edition: it takes only the items that edition may use.
+    /// A context menu for one edition: it takes only the items that edition may use. A control it has
+    /// been shown on runs the items' shortcuts while it has the focus.
     /// </summary>
     public class VersionedContextMenu : RadContextMenu
     {
@@ -42,6 +49,23 @@ namespace GuiTemplates.VersionedContextMenuControls
                 return true;
             }
             return false;
+        }
+
+        public new void Show(Control control, Point point)
+        {
+            control.KeyDown -= Control_KeyDown;
+            control.KeyDown += Control_KeyDown;
+            base.Show(control, point);
+        }
+
+        private void Control_KeyDown(object sender, KeyEventArgs e)
+        {
+            VersionedMenuItem item = Items.OfType<VersionedMenuItem>().FirstOrDefault(i => i.Shortcut == e.KeyData && i.Enabled);
+            if (item != null)
+            {
+                item.PerformClick();
+                e.Handled = true;
+            }
         }
     }
 }
