@@ -330,6 +330,11 @@ namespace Telerik.WinControls
                 {
                     Host.ForeColor = value;
                 }
+                else
+                {
+                    // A part of a control's main element (its border, say) shows on that control.
+                    (Parent as VisualElement)?.Host?.Invalidate();
+                }
             }
         }
 

@@ -126,6 +126,19 @@ namespace Telerik.WinControls.UI
         public void EndInit()
         {
         }
+
+        /// <summary>A border colour set on the text box element is drawn inside the box, over each painting.</summary>
+        protected override void WndProc(ref Message m)
+        {
+            base.WndProc(ref m);
+            if (m.Msg == 0x000F && textBoxElement != null && !textBoxElement.Border.ForeColor.IsEmpty)
+            {
+                using (Graphics g = CreateGraphics())
+                {
+                    textBoxElement.Border.Paint(g, ClientRectangle, Color.Empty);
+                }
+            }
+        }
     }
 
     public class RadTextBoxControlElement : LightVisualElement
