@@ -42,10 +42,6 @@ namespace Telerik.WinControls
     /// <summary>Theme names are kept; there is no theming engine.</summary>
     public class ThemeResolutionService
     {
-        protected ThemeResolutionService()
-        {
-        }
-
         public static string ApplicationThemeName { get; set; }
     }
 
@@ -529,10 +525,6 @@ namespace Telerik.WinControls
     {
         /// <summary>The form a message box is shown for while it is open; cleared by ResetMessageBox through reflection.</summary>
         private static Form radMessageBoxForm;
-
-        protected RadMessageBox()
-        {
-        }
 
         public static DialogResult Show(IWin32Window owner, string text)
         {

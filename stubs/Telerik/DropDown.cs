@@ -86,15 +86,7 @@ namespace Telerik.WinControls.UI
             Value = value;
         }
 
-        public string Text
-        {
-            get { return text; }
-            set
-            {
-                text = value ?? "";
-                Collection?.Owner?.ItemChanged(this);
-            }
-        }
+        public string Text => text;
 
         public object Value { get; set; }
 
@@ -279,11 +271,6 @@ namespace Telerik.WinControls.UI
 
     public class ListItemDataBoundEventArgs : EventArgs
     {
-        internal ListItemDataBoundEventArgs(RadListDataItem newItem)
-        {
-            NewItem = newItem;
-        }
-
         public RadListDataItem NewItem { get; }
     }
 
@@ -856,8 +843,6 @@ namespace Telerik.WinControls.UI
 
         public event VisualListItemFormattingEventHandler VisualItemFormatting;
 
-        public event CreatingVisualListItemEventHandler CreatingVisualListItem;
-
         public RadListDataItem FindItemExact(string text, bool caseSensitive)
         {
             StringComparison comparison = caseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
@@ -901,17 +886,6 @@ namespace Telerik.WinControls.UI
             }
         }
 
-        /// <summary>A click on an item drawn by its visual item goes to the element under the mouse.</summary>
-        protected override void OnMouseClick(MouseEventArgs e)
-        {
-            base.OnMouseClick(e);
-            int index = IndexFromPoint(e.Location);
-            if (DrawMode != DrawMode.Normal && index >= 0 && index < items.Count)
-            {
-                ElementPainter.Click(items[index].VisualItem, GetItemRectangle(index), e.Location);
-            }
-        }
-
         public void BeginInit()
         {
         }
@@ -923,7 +897,7 @@ namespace Telerik.WinControls.UI
         void IListItemOwner.ItemInserted(int index, RadListDataItem item)
         {
             // The visual item comes first: the list box may draw the item as soon as it holds it.
-            RadListVisualItem visual = listElement.CreateVisualItem(this, item, CreatingVisualListItem);
+            RadListVisualItem visual = listElement.CreateVisualItem(this, item, null);
             VisualItemFormatting?.Invoke(this, new VisualItemFormattingEventArgs(visual));
             syncing = true;
             base.Items.Insert(index, item);
@@ -932,11 +906,6 @@ namespace Telerik.WinControls.UI
                 SetSelected(index, true);
             }
             syncing = false;
-            if (visual.GetType() != typeof(RadListVisualItem))
-            {
-                DrawMode = DrawMode.OwnerDrawFixed;
-                ItemHeight = Math.Max(ItemHeight, ElementPainter.Measure(visual).Height);
-            }
         }
 
         void IListItemOwner.ItemRemoved(int index, RadListDataItem item)

@@ -25,11 +25,6 @@ namespace Telerik.WinControls.UI.Docking
 
     public class DockWindowCancelEventArgs : CancelEventArgs
     {
-        internal DockWindowCancelEventArgs(DockWindow newWindow)
-        {
-            NewWindow = newWindow;
-        }
-
         public DockWindow NewWindow { get; }
     }
 
