@@ -144,8 +144,6 @@ namespace Tests.GuiTemplates
                     PropertiesSchemaPanel panel = Gui.All<PropertiesSchemaPanel>(form).Single();
                     RadTreeView schemas = Gui.All<RadTreeView>(panel).Single();
                     schemas.SelectedNode = schemas.Nodes[0];
-                    Gui.Raise(schemas, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
-                    ((RadContextMenu)typeof(PropertiesSchemaPanel).GetField("schemaContextMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).DropDown.Close();
                     Gui.Raise(schemas, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.D));
                     Assert.Equal("test (default)", schemas.Nodes[0].Text);
                 }

@@ -733,6 +733,10 @@ namespace PropertiesManagerNS.GUIElements {
 			{
 				removeButton_Click(null, null);
 			}
+			else if (e.KeyData == setDefaultItem.Shortcut && schemaContextMenu.Items.Contains(setDefaultItem))
+			{
+				setDefaultItem.PerformClick();
+			}
 		}
 
 

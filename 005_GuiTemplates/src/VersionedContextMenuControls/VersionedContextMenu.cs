@@ -1,6 +1,4 @@
 using EnvironmentVariables;
-using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using Telerik.WinControls.UI;
 
@@ -29,8 +27,7 @@ namespace GuiTemplates.VersionedContextMenuControls
     }
 
     /// <summary>
-    /// A context menu for one edition: it takes only the items that edition may use. A control it has
-    /// been shown on runs the items' shortcuts while it has the focus.
+    /// A context menu for one edition: it takes only the items that edition may use.
     /// </summary>
     public class VersionedContextMenu : RadContextMenu
     {
@@ -49,23 +46,6 @@ namespace GuiTemplates.VersionedContextMenuControls
                 return true;
             }
             return false;
-        }
-
-        public new void Show(Control control, Point point)
-        {
-            control.KeyDown -= Control_KeyDown;
-            control.KeyDown += Control_KeyDown;
-            base.Show(control, point);
-        }
-
-        private void Control_KeyDown(object sender, KeyEventArgs e)
-        {
-            VersionedMenuItem item = Items.OfType<VersionedMenuItem>().FirstOrDefault(i => i.Shortcut == e.KeyData && i.Enabled);
-            if (item != null)
-            {
-                item.PerformClick();
-                e.Handled = true;
-            }
         }
     }
 }
