@@ -70,11 +70,13 @@ namespace Tests
                 timer.Tick += (s, e) =>
                 {
                     Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !handled.Contains(f));
-                    if (box == null)
+                    List<Button> buttons = box == null ? new List<Button>() : box.Controls.OfType<Button>().ToList();
+                    Button accept = buttons.FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
+                    Button pick = buttons.FirstOrDefault(b => b.Text.Replace("&", "") == answer.ToString()) ?? buttons.FirstOrDefault(b => b.Text.Replace("&", "") == "OK");
+                    // A modal form with no such button (the dialog under test itself) is no box to answer.
+                    if (accept == null && pick == null)
                         return;
                     handled.Add(box);
-                    List<Button> buttons = box.Controls.OfType<Button>().ToList();
-                    Button accept = buttons.FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
                     if (accept != null)
                     {
                         box.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = fileName;
@@ -82,7 +84,7 @@ namespace Tests
                         return;
                     }
                     captions.Add(box.Text);
-                    (buttons.FirstOrDefault(b => b.Text.Replace("&", "") == answer.ToString()) ?? buttons.First(b => b.Text.Replace("&", "") == "OK")).PerformClick();
+                    pick.PerformClick();
                 };
                 timer.Start();
                 act();

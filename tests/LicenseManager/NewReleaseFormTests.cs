@@ -63,13 +63,13 @@ namespace Tests.LicenseManager
                 timer.Tick += (s, e) =>
                 {
                     Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !f.InvokeRequired && !handled.Contains(f));
-                    if (box == null)
+                    List<Button> buttons = box == null ? new List<Button>() : box.Controls.OfType<Button>().ToList();
+                    Func<string, Button> button = t => buttons.FirstOrDefault(b => b.Text.Replace("&", "") == t);
+                    if (buttons.Count == 0)
                     {
                         return;
                     }
                     handled.Add(box);
-                    List<Button> buttons = box.Controls.OfType<Button>().ToList();
-                    Func<string, Button> button = t => buttons.FirstOrDefault(b => b.Text.Replace("&", "") == t);
                     if (box.Text == "Open")
                     {
                         if (installer != null)
