@@ -58,7 +58,7 @@ namespace Tests
 
         /// <summary>
         /// Runs act while a timer answers every modal box it opens with the button named answer (OK
-        /// where there is none); a file dialog gets fileName and its Open/Save button. Returns the
+        /// where there is none); a file dialog gets fileName and its Open/Save button (Cancel without one). Returns the
         /// message boxes' captions in order.
         /// </summary>
         public static List<string> Answer(Action act, DialogResult answer = DialogResult.OK, string fileName = null)
@@ -69,7 +69,7 @@ namespace Tests
             {
                 timer.Tick += (s, e) =>
                 {
-                    Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !handled.Contains(f));
+                    Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !f.InvokeRequired && !handled.Contains(f));
                     List<Button> buttons = box == null ? new List<Button>() : box.Controls.OfType<Button>().ToList();
                     Button accept = buttons.FirstOrDefault(b => b.Text == "Open" || b.Text == "Save");
                     Button pick = buttons.FirstOrDefault(b => b.Text.Replace("&", "") == answer.ToString()) ?? buttons.FirstOrDefault(b => b.Text.Replace("&", "") == "OK");
@@ -79,8 +79,9 @@ namespace Tests
                     handled.Add(box);
                     if (accept != null)
                     {
-                        box.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = fileName;
-                        accept.PerformClick();
+                        if (fileName != null)
+                            box.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = fileName;
+                        (fileName != null ? accept : buttons.First(b => b.Text == "Cancel")).PerformClick();
                         return;
                     }
                     captions.Add(box.Text);

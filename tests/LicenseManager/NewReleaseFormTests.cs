@@ -50,42 +50,11 @@ namespace Tests.LicenseManager
         }
 
         /// <summary>
-        /// Runs act while a timer answers the modal dialogs it opens (Mono's own file dialog and message boxes):
-        /// the installer picker gets the installer (cancelled when null), each message box is answered with
-        /// answer (OK where it has no such button). Returns the captions of the message boxes in order.
+        /// Gui.Answer with the installer picker given the installer (cancelled when null), Yes by default.
         /// </summary>
         private static List<string> Run(Action act, string installer = null, DialogResult answer = DialogResult.Yes)
         {
-            List<string> captions = new List<string>();
-            HashSet<Form> handled = new HashSet<Form>();
-            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 20 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !f.InvokeRequired && !handled.Contains(f));
-                    List<Button> buttons = box == null ? new List<Button>() : box.Controls.OfType<Button>().ToList();
-                    Func<string, Button> button = t => buttons.FirstOrDefault(b => b.Text.Replace("&", "") == t);
-                    if (buttons.Count == 0)
-                    {
-                        return;
-                    }
-                    handled.Add(box);
-                    if (box.Text == "Open")
-                    {
-                        if (installer != null)
-                        {
-                            box.Controls.OfType<ComboBox>().Last(c => c.GetType() == typeof(ComboBox)).Text = installer;
-                        }
-                        button(installer != null ? "Open" : "Cancel").PerformClick();
-                        return;
-                    }
-                    captions.Add(box.Text);
-                    (button(answer.ToString()) ?? button("OK")).PerformClick();
-                };
-                timer.Start();
-                act();
-            }
-            return captions;
+            return Gui.Answer(act, answer, installer);
         }
 
         private static NewReleaseForm Open(Product product, ProductRelease template, string installer = null, List<string> captions = null)
