@@ -843,6 +843,8 @@ namespace Telerik.WinControls.UI
 
         public event VisualListItemFormattingEventHandler VisualItemFormatting;
 
+        public event CreatingVisualListItemEventHandler CreatingVisualListItem;
+
         public RadListDataItem FindItemExact(string text, bool caseSensitive)
         {
             StringComparison comparison = caseSensitive ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase;
@@ -886,6 +888,17 @@ namespace Telerik.WinControls.UI
             }
         }
 
+        /// <summary>A click on an item drawn by its visual item goes to the element under the mouse.</summary>
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            int index = IndexFromPoint(e.Location);
+            if (DrawMode != DrawMode.Normal && index >= 0 && index < items.Count)
+            {
+                ElementPainter.Click(items[index].VisualItem, GetItemRectangle(index), e.Location);
+            }
+        }
+
         public void BeginInit()
         {
         }
@@ -897,7 +910,7 @@ namespace Telerik.WinControls.UI
         void IListItemOwner.ItemInserted(int index, RadListDataItem item)
         {
             // The visual item comes first: the list box may draw the item as soon as it holds it.
-            RadListVisualItem visual = listElement.CreateVisualItem(this, item, null);
+            RadListVisualItem visual = listElement.CreateVisualItem(this, item, CreatingVisualListItem);
             VisualItemFormatting?.Invoke(this, new VisualItemFormattingEventArgs(visual));
             syncing = true;
             base.Items.Insert(index, item);
@@ -906,6 +919,11 @@ namespace Telerik.WinControls.UI
                 SetSelected(index, true);
             }
             syncing = false;
+            if (visual.GetType() != typeof(RadListVisualItem))
+            {
+                DrawMode = DrawMode.OwnerDrawFixed;
+                ItemHeight = Math.Max(ItemHeight, ElementPainter.Measure(visual).Height);
+            }
         }
 
         void IListItemOwner.ItemRemoved(int index, RadListDataItem item)

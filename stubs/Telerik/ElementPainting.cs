@@ -1,6 +1,6 @@
 // Stand-in for Telerik UI for WinForms: a small working replacement built on WinForms; only the members this product calls.
-// Drawing of the element trees of list items by the lists that show them, and clicks on the element
-// under the mouse.
+// Drawing of the element trees of list items, tree nodes and tabs by the controls that show them, and
+// clicks on the element under the mouse.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

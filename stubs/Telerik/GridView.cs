@@ -350,6 +350,26 @@ namespace Telerik.WinControls.UI
     {
     }
 
+    public class GridViewCreateCellEventArgs : EventArgs
+    {
+        internal GridViewCreateCellEventArgs(GridViewColumn column, GridRowElement row, Type cellType)
+        {
+            Column = column;
+            Row = row;
+            CellType = cellType;
+        }
+
+        public GridViewColumn Column { get; }
+
+        public GridRowElement Row { get; }
+
+        public Type CellType { get; set; }
+
+        public GridCellElement CellElement { get; set; }
+    }
+
+    public delegate void GridViewCreateCellEventHandler(object sender, GridViewCreateCellEventArgs e);
+
     /// <summary>The text box of a cell of the filter row; its text is the editor's value.</summary>
     internal class FilterTextBox : TextBox, IInputEditor
     {
@@ -398,9 +418,10 @@ namespace Telerik.WinControls.UI
 
     public delegate void ContextMenuOpeningEventHandler(object sender, ContextMenuOpeningEventArgs e);
 
+    /// <summary>Handles keys for the grid it is given to (RadGridView.GridBehavior); keys it leaves go to the grid.</summary>
     public class BaseGridBehavior
     {
-        public RadGridView GridControl { get; }
+        public RadGridView GridControl { get; internal set; }
 
         public virtual bool ProcessKey(KeyEventArgs keys)
         {
@@ -411,7 +432,8 @@ namespace Telerik.WinControls.UI
     /// <summary>
     /// A DataGridView with Telerik's grid members: rows and cells as info objects, formatting events
     /// with cell elements (their colours and padding go to the cell style), a header hit test for
-    /// ElementTree, a context menu that ContextMenuOpening can change or cancel and a filter row.
+    /// ElementTree, a context menu that ContextMenuOpening can change or cancel, a filter row and a
+    /// GridBehavior that sees the keys first.
     /// </summary>
     public class RadGridView : DataGridView
     {
@@ -423,6 +445,7 @@ namespace Telerik.WinControls.UI
         private string themeClassName;
         private bool enableSorting = true;
         private bool enableFiltering;
+        private BaseGridBehavior gridBehavior;
         private readonly List<FilterTextBox> filterBoxes = new List<FilterTextBox>();
         private int plainHeaderHeight;
         private bool hidingRows;
@@ -518,6 +541,22 @@ namespace Telerik.WinControls.UI
             }
         }
 
+        public BaseGridBehavior GridBehavior
+        {
+            get { return gridBehavior; }
+            set
+            {
+                gridBehavior = value;
+                if (value != null)
+                {
+                    value.GridControl = this;
+                }
+            }
+        }
+
+        /// <summary>Raised for each cell of the filter row; the handler may give another cell type or element.</summary>
+        public event GridViewCreateCellEventHandler CreateCell;
+
         public bool EnableGrouping { get; set; }
 
         public bool EnableRadAccessibilityObjects { get; set; }
@@ -607,7 +646,9 @@ namespace Telerik.WinControls.UI
             foreach (DataGridViewColumn column in Columns)
             {
                 GridViewDataColumn dataColumn = new GridViewDataColumn(this, column);
-                GridFilterCellElement cell = new GridFilterCellElement(dataColumn, rowElement);
+                GridViewCreateCellEventArgs args = new GridViewCreateCellEventArgs(dataColumn, rowElement, typeof(GridFilterCellElement));
+                CreateCell?.Invoke(this, args);
+                GridFilterCellElement cell = args.CellElement as GridFilterCellElement ?? (GridFilterCellElement)Activator.CreateInstance(args.CellType, dataColumn, rowElement);
                 FilterTextBox box = new FilterTextBox(cell) { BorderStyle = BorderStyle.FixedSingle };
                 cell.AddEditor(box);
                 filterBoxes.Add(box);
@@ -653,6 +694,16 @@ namespace Telerik.WinControls.UI
         {
             base.OnColumnRemoved(e);
             BuildFilterRow();
+        }
+
+        /// <summary>Keys go to the GridBehavior first (not while a filter box has the focus).</summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (gridBehavior != null && !filterBoxes.Any(b => b.Focused) && gridBehavior.ProcessKey(new KeyEventArgs(keyData)))
+            {
+                return true;
+            }
+            return base.ProcessCmdKey(ref msg, keyData);
         }
 
         public override BindingContext BindingContext => hidingRows ? null : base.BindingContext;

@@ -39,6 +39,7 @@ namespace Telerik.WinControls.UI
 
         internal ListViewItem View { get; set; }
 
+        internal BaseListViewVisualItem VisualItem { get; set; }
 
         internal string DisplayText => Value?.ToString() ?? "";
     }
@@ -128,6 +129,13 @@ namespace Telerik.WinControls.UI
 
     public delegate void ListViewVisualItemEventHandler(object sender, ListViewVisualItemEventArgs args);
 
+    public class ListViewVisualItemCreatingEventArgs : EventArgs
+    {
+        public BaseListViewVisualItem VisualItem { get; set; }
+    }
+
+    public delegate void ListViewVisualItemCreatingEventHandler(object sender, ListViewVisualItemCreatingEventArgs args);
+
     public class RadListViewElement : LightVisualElement
     {
     }
@@ -176,6 +184,9 @@ namespace Telerik.WinControls.UI
         public event ListViewItemCancelEventHandler ItemCheckedChanging;
 
         public event ListViewVisualItemEventHandler VisualItemFormatting;
+
+        /// <summary>Supplies the visual item of an item; items with their own visual item are drawn through it.</summary>
+        public event ListViewVisualItemCreatingEventHandler VisualItemCreating;
 
         protected override void OnResize(EventArgs e)
         {
@@ -240,9 +251,45 @@ namespace Telerik.WinControls.UI
             item.View.Checked = item.CheckState == ToggleState.On;
             base.Items.Insert(index, item.View);
             syncing = false;
-            BaseListViewVisualItem visual = new SimpleListViewVisualItem();
+            ListViewVisualItemCreatingEventArgs args = new ListViewVisualItemCreatingEventArgs();
+            VisualItemCreating?.Invoke(this, args);
+            BaseListViewVisualItem visual = args.VisualItem ?? new SimpleListViewVisualItem();
             visual.Attach(item);
+            item.VisualItem = visual;
             VisualItemFormatting?.Invoke(this, new ListViewVisualItemEventArgs(visual));
+            if (args.VisualItem != null)
+            {
+                OwnerDraw = true;
+                int height = ElementPainter.Measure(visual).Height;
+                if (SmallImageList == null || SmallImageList.ImageSize.Height < height)
+                {
+                    // A list view takes its row height from the small image size.
+                    SmallImageList = new ImageList { ImageSize = new Size(1, Math.Min(256, height)) };
+                }
+            }
+        }
+
+        protected override void OnDrawItem(DrawListViewItemEventArgs e)
+        {
+            ListViewDataItem item = e.Item.Tag as ListViewDataItem;
+            if (item?.VisualItem == null || !OwnerDraw)
+            {
+                e.DrawDefault = true;
+                return;
+            }
+            e.DrawBackground();
+            bool selected = e.Item.Selected;
+            if (selected)
+            {
+                e.Graphics.FillRectangle(SystemBrushes.Highlight, e.Bounds);
+            }
+            item.VisualItem.Attach(item);
+            ElementPainter.Paint(e.Graphics, item.VisualItem, e.Bounds, selected ? SystemColors.HighlightText : ForeColor);
+        }
+
+        protected override void OnDrawSubItem(DrawListViewSubItemEventArgs e)
+        {
+            e.DrawDefault = !OwnerDraw;
         }
 
         internal void ItemRemoved(ListViewDataItem item)

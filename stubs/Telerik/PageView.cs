@@ -21,12 +21,26 @@ namespace Telerik.WinControls.UI
     {
     }
 
+    public class RadPageViewItemCreatingEventArgs : RadPageViewEventArgs
+    {
+        public RadPageViewItemCreatingEventArgs(RadPageViewPage page)
+        {
+            Page = page;
+        }
+
+        public RadPageViewPage Page { get; }
+
+        public RadPageViewItem Item { get; set; }
+    }
+
     /// <summary>A page: a TabPage of the page view's TabControl.</summary>
     public class RadPageViewPage : TabPage
     {
         public ContentAlignment ImageAlignment { get; set; }
 
         public ContentAlignment TextAlignment { get; set; }
+
+        public RadPageViewItem Item { get; internal set; }
     }
 
     public class RadPageViewPageCollection : Collection<RadPageViewPage>
@@ -122,7 +136,7 @@ namespace Telerik.WinControls.UI
 
     public class RadPageViewItem : LightVisualElement
     {
-        public RadPageViewPage Page { get; }
+        public RadPageViewPage Page { get; internal set; }
     }
 
     public class RadPageViewStripItem : RadPageViewItem
@@ -145,6 +159,7 @@ namespace Telerik.WinControls.UI
             pages = new RadPageViewPageCollection(this);
             tabs.Deselecting += Tabs_Deselecting;
             tabs.SelectedIndexChanged += Tabs_SelectedIndexChanged;
+            tabs.DrawItem += Tabs_DrawItem;
             Controls.Add(tabs);
             LayoutTabs();
         }
@@ -162,6 +177,9 @@ namespace Telerik.WinControls.UI
         public event EventHandler SelectedPageChanged;
 
         public event EventHandler<RadPageViewCancelEventArgs> SelectedPageChanging;
+
+        /// <summary>Supplies the tab item of a new page; tabs with their own item are drawn through it.</summary>
+        public event EventHandler<RadPageViewItemCreatingEventArgs> ItemCreating;
 
         protected internal override void CreateChildItems(RadElement parent)
         {
@@ -208,8 +226,43 @@ namespace Telerik.WinControls.UI
             SelectedPageChanged?.Invoke(this, EventArgs.Empty);
         }
 
+        private void Tabs_DrawItem(object sender, DrawItemEventArgs e)
+        {
+            RadPageViewItem item = e.Index >= 0 && e.Index < tabs.TabCount ? (tabs.TabPages[e.Index] as RadPageViewPage)?.Item : null;
+            if (item == null)
+            {
+                return;
+            }
+            Size size = tabs.ItemSize;
+            foreach (RadPageViewPage page in pages)
+            {
+                page.Item.Text = page.Text;
+                page.Item.TextAlignment = page.TextAlignment;
+                Size need = ElementPainter.Measure(page.Item) + new Size(12, 6);
+                size = new Size(Math.Max(size.Width, need.Width), Math.Max(size.Height, need.Height));
+            }
+            if (size != tabs.ItemSize)
+            {
+                tabs.ItemSize = size;
+                tabs.Invalidate();
+                return;
+            }
+            e.Graphics.FillRectangle((e.State & DrawItemState.Selected) != 0 ? SystemBrushes.Window : SystemBrushes.Control, e.Bounds);
+            ElementPainter.Paint(e.Graphics, item, Rectangle.Inflate(e.Bounds, -4, -2), tabs.ForeColor);
+        }
+
         internal void PageInserted(int index, RadPageViewPage page)
         {
+            RadPageViewItemCreatingEventArgs args = new RadPageViewItemCreatingEventArgs(page);
+            ItemCreating?.Invoke(this, args);
+            page.Item = args.Item ?? new RadPageViewStripItem();
+            page.Item.Page = page;
+            page.Item.Text = page.Text;
+            if (args.Item != null)
+            {
+                tabs.DrawMode = TabDrawMode.OwnerDrawFixed;
+                tabs.SizeMode = TabSizeMode.Fixed;
+            }
             syncing = true;
             tabs.TabPages.Insert(index, page);
             syncing = false;

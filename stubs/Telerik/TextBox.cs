@@ -230,8 +230,12 @@ namespace Telerik.WinControls.UI
     public class RadAutoCompleteBoxElement : RadTextBoxControlElement
     {
         private readonly RadTokenizedTextItemCollection items = new RadTokenizedTextItemCollection();
+        private readonly RadListDataItemCollection autoCompleteItems = new RadListDataItemCollection();
 
         public RadTokenizedTextItemCollection Items => items;
+
+        /// <summary>The suggestions offered while typing (a box made from this element offers them).</summary>
+        public RadListDataItemCollection AutoCompleteItems => autoCompleteItems;
     }
 
     /// <summary>The element of one token; the values set in TextBlockFormatting are kept.</summary>

@@ -128,6 +128,8 @@ namespace Telerik.WinControls.UI
 
         internal TreeNode View { get; set; }
 
+        internal TreeNodeElement Element { get; set; }
+
         internal bool HasOwnForeColor => !foreColor.IsEmpty;
 
         internal void SetExpandedQuietly(bool value)
@@ -232,12 +234,57 @@ namespace Telerik.WinControls.UI
 
     public delegate void RadTreeViewCancelEventHandler(object sender, RadTreeViewCancelEventArgs e);
 
+    public class CreateTreeNodeElementEventArgs : EventArgs
+    {
+        public CreateTreeNodeElementEventArgs(RadTreeNode node)
+        {
+            Node = node;
+        }
+
+        public RadTreeNode Node { get; }
+
+        public TreeNodeElement NodeElement { get; set; }
+    }
+
+    public delegate void CreateTreeNodeElementEventHandler(object sender, CreateTreeNodeElementEventArgs e);
+
+    public class TreeNodeEditorRequiredEventArgs : EventArgs
+    {
+        internal TreeNodeEditorRequiredEventArgs(RadTreeNode node)
+        {
+            Node = node;
+        }
+
+        public RadTreeNode Node { get; }
+
+        public Type EditorType { get; set; } = typeof(BaseTextBoxEditor);
+
+        public BaseInputEditor Editor { get; set; }
+    }
+
+    public delegate void TreeNodeEditorRequiredEventHandler(object sender, TreeNodeEditorRequiredEventArgs e);
+
+    public class TreeNodeEditorInitializedEventArgs : EventArgs
+    {
+        internal TreeNodeEditorInitializedEventArgs(RadTreeNode node, BaseInputEditor editor)
+        {
+            Node = node;
+            Editor = editor;
+        }
+
+        public RadTreeNode Node { get; }
+
+        public BaseInputEditor Editor { get; }
+    }
+
+    public delegate void TreeNodeEditorInitializedEventHandler(object sender, TreeNodeEditorInitializedEventArgs e);
+
     /// <summary>The element of one node; its content element shows the node's data.</summary>
     public class TreeNodeElement : LightVisualElement
     {
         private TreeNodeContentElement contentElement;
 
-        public RadTreeNode Data { get; }
+        public RadTreeNode Data { get; internal set; }
 
         protected override void CreateChildElements()
         {
@@ -321,6 +368,15 @@ namespace Telerik.WinControls.UI
             view.MouseDown += (s, e) => OnMouseDown(e);
             view.MouseUp += (s, e) => OnMouseUp(e);
             view.MouseClick += (s, e) => OnMouseClick(e);
+            view.MouseClick += View_MouseClick;
+            view.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.F2)
+                {
+                    BeginEdit();
+                }
+            };
+            view.DrawNode += View_DrawNode;
             view.Paint += View_Paint;
             view.MouseDoubleClick += (s, e) => OnMouseDoubleClick(e);
             view.KeyDown += (s, e) => OnKeyDown(e);
@@ -376,6 +432,102 @@ namespace Telerik.WinControls.UI
 
         public event RadTreeViewCancelEventHandler SelectedNodeChanging;
 
+        private CreateTreeNodeElementEventHandler createNodeElement;
+        private TextBox editBox;
+        private RadTreeNode editedNode;
+
+        public bool AllowEdit { get; set; }
+
+        public event TreeNodeEditorRequiredEventHandler EditorRequired;
+
+        public event TreeNodeEditorInitializedEventHandler EditorInitialized;
+
+        /// <summary>
+        /// Edits the selected node (F2 too) in a box over it: a token box offering the suggestions of
+        /// the editor element's auto-complete box when it has one, else a text box. Return keeps the
+        /// text as the node's text, Escape drops it.
+        /// </summary>
+        public bool BeginEdit()
+        {
+            RadTreeNode node = selectedNode;
+            if (!AllowEdit || node?.View == null || editBox != null)
+            {
+                return false;
+            }
+            TreeNodeEditorRequiredEventArgs args = new TreeNodeEditorRequiredEventArgs(node);
+            EditorRequired?.Invoke(this, args);
+            BaseInputEditor editor = args.Editor ?? (BaseInputEditor)Activator.CreateInstance(args.EditorType);
+            editor.EditorElement.NotifyLoaded();
+            EditorInitialized?.Invoke(this, new TreeNodeEditorInitializedEventArgs(node, editor));
+            RadAutoCompleteBoxElement tokens = editor.EditorElement.GetChildrenByType(typeof(RadAutoCompleteBoxElement)).FirstOrDefault() as RadAutoCompleteBoxElement;
+            if (tokens != null)
+            {
+                RadAutoCompleteBox box = new RadAutoCompleteBox { AutoCompleteMode = AutoCompleteMode.Suggest };
+                box.AutoCompleteItems.AddRange(tokens.AutoCompleteItems.Select(x => new RadListDataItem(x.Text, x.Value)).ToList());
+                editBox = box;
+            }
+            else
+            {
+                editBox = new TextBox();
+            }
+            editedNode = node;
+            editBox.Text = node.Text;
+            editBox.Bounds = NodeBounds(node.View);
+            editBox.KeyDown += EditBox_KeyDown;
+            view.Controls.Add(editBox);
+            editBox.Focus();
+            editBox.SelectionStart = editBox.Text.Length;
+            return true;
+        }
+
+        public bool EndEdit()
+        {
+            return FinishEdit(true);
+        }
+
+        public void CancelEdit()
+        {
+            FinishEdit(false);
+        }
+
+        private bool FinishEdit(bool keep)
+        {
+            TextBox box = editBox;
+            if (box == null)
+            {
+                return false;
+            }
+            editBox = null;
+            if (keep)
+            {
+                editedNode.Text = box.Text;
+            }
+            view.Controls.Remove(box);
+            box.Dispose();
+            view.Focus();
+            return true;
+        }
+
+        private void EditBox_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Escape)
+            {
+                e.Handled = e.SuppressKeyPress = true;
+                FinishEdit(e.KeyCode == Keys.Return);
+            }
+        }
+
+        /// <summary>Supplies the element of a node; with a handler the nodes are drawn through their elements.</summary>
+        public event CreateTreeNodeElementEventHandler CreateNodeElement
+        {
+            add
+            {
+                createNodeElement += value;
+                view.DrawMode = TreeViewDrawMode.OwnerDrawText;
+            }
+            remove { createNodeElement -= value; }
+        }
+
         internal bool ShowCheckBoxes => view.CheckBoxes;
 
         public void BeginUpdate()
@@ -407,6 +559,46 @@ namespace Telerik.WinControls.UI
             return view?.Tag as RadTreeNode;
         }
 
+        /// <summary>The element of a node (made once through CreateNodeElement), synchronized with the node.</summary>
+        private TreeNodeElement ElementOf(RadTreeNode node)
+        {
+            if (node.Element == null && createNodeElement != null)
+            {
+                CreateTreeNodeElementEventArgs args = new CreateTreeNodeElementEventArgs(node);
+                createNodeElement(this, args);
+                node.Element = args.NodeElement ?? new TreeNodeElement();
+            }
+            if (node.Element != null)
+            {
+                node.Element.Data = node;
+                node.Element.Synchronize();
+            }
+            return node.Element;
+        }
+
+        private Rectangle NodeBounds(TreeNode tn)
+        {
+            return new Rectangle(tn.Bounds.X, tn.Bounds.Y, Math.Max(tn.Bounds.Width, view.ClientSize.Width - tn.Bounds.X), tn.Bounds.Height);
+        }
+
+        private void View_DrawNode(object sender, DrawTreeNodeEventArgs e)
+        {
+            RadTreeNode node = NodeOf(e.Node);
+            TreeNodeElement element = node != null ? ElementOf(node) : null;
+            if (element == null)
+            {
+                e.DrawDefault = true;
+                return;
+            }
+            Rectangle r = NodeBounds(e.Node);
+            bool selected = (e.State & TreeNodeStates.Selected) != 0;
+            using (SolidBrush brush = new SolidBrush(selected ? SystemColors.Highlight : view.BackColor))
+            {
+                e.Graphics.FillRectangle(brush, r);
+            }
+            ElementPainter.Paint(e.Graphics, element, r, selected ? SystemColors.HighlightText : node.ForeColor);
+        }
+
         /// <summary>Over the tick the view draws for an Indeterminate node (its Checked is true), a filled square.</summary>
         private void View_Paint(object sender, PaintEventArgs e)
         {
@@ -423,6 +615,16 @@ namespace Telerik.WinControls.UI
                     }
                     e.Graphics.FillRectangle(Brushes.Black, left + 3, middle - 1, 6, 6);
                 }
+            }
+        }
+
+        private void View_MouseClick(object sender, MouseEventArgs e)
+        {
+            TreeNode tn = view.GetNodeAt(e.Location);
+            TreeNodeElement element = NodeOf(tn) != null ? ElementOf(NodeOf(tn)) : null;
+            if (element != null)
+            {
+                ElementPainter.Click(element, NodeBounds(tn), e.Location);
             }
         }
 
@@ -689,6 +891,10 @@ namespace Telerik.WinControls.UI
             }
             TreeNode tn = new TreeNode(node.Text) { Tag = node };
             node.View = tn;
+            if (createNodeElement != null && node.ItemHeight > view.ItemHeight)
+            {
+                view.ItemHeight = node.ItemHeight;
+            }
             Refresh(node);
             syncing = true;
             target.Insert(index, tn);

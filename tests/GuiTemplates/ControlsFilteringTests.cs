@@ -177,10 +177,14 @@ namespace Tests.GuiTemplates
             return grid.Rows.Cast<DataGridViewRow>().Where(r => r.Visible).Select(r => r.Index).ToArray();
         }
 
-        [Fact]
-        public void GridFiltersOnlyOnceTheDelayHasPassed()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void GridFiltersOnlyOnceTheDelayHasPassed(bool delayInFilterCell)
         {
-            GridViewTemplate grid = new GridViewWithTimeDelayTemplate(300);
+            GridViewTemplate grid = delayInFilterCell ? new GridViewTemplate { Tag = 300 } : new GridViewWithTimeDelayTemplate(300);
+            if (delayInFilterCell)
+                grid.CreateCell += (s, e) => e.CellType = typeof(GridFilterCellElementWithTimeDelay);
             Fill(grid).enableFiltering();
             using (Host.Show(grid))
             {
@@ -219,6 +223,27 @@ namespace Tests.GuiTemplates
                 Rectangle header = grid.GetCellDisplayRectangle(1, -1, false);
                 Gui.Raise(grid, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, header.X + 5, header.Y + 5, 0));
                 Assert.Equal(new[] { 1, 1, 1, 1 }, grid.SelectedCells.Cast<DataGridViewCell>().Select(c => c.ColumnIndex));
+            }
+        }
+
+        [Fact]
+        public void NextCellEditBehaviourKeepsEditingInTheNextOrPreviousRow()
+        {
+            GridViewTemplate grid = Fill(new GridViewTemplate());
+            grid.enableRowEditing();
+            NextCellEditGridBehaviour behaviour = new NextCellEditGridBehaviour();
+            grid.GridBehavior = behaviour;
+            using (Host.Show(grid))
+            {
+                grid.CurrentCell = grid[0, 0];
+                grid.BeginEdit();
+                Assert.True(behaviour.ProcessKey(new KeyEventArgs(Keys.Return)));
+                Assert.Equal(1, grid.CurrentRow.Index);
+                Assert.True(grid.IsCurrentCellInEditMode);
+                Assert.True(behaviour.ProcessKey(new KeyEventArgs(Keys.Up)));
+                // Nothing above the first row: the key is left to the grid.
+                Assert.False(behaviour.ProcessKey(new KeyEventArgs(Keys.Up)));
+                Assert.Equal(0, grid.CurrentRow.Index);
             }
         }
     }

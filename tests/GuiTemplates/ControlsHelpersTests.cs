@@ -205,6 +205,71 @@ namespace Tests.GuiTemplates
             }
         }
 
+        private class Link : ListDataItemWithLinkLabel
+        {
+            public Link() : base("Human") { }
+
+            public override string getFirstLine() => "Human";
+
+            public override string getLinkText() => "[edit]";
+        }
+
+        [Fact]
+        public void LinkItemsRaiseLinkClickOnlyFromTheirLink()
+        {
+            int links = 0;
+            RadTreeView tree = new RadTreeView { Size = new Size(200, 100) };
+            tree.CreateNodeElement += (s, e) =>
+            {
+                DoubleLineLinkTreeNodeElement element = new DoubleLineLinkTreeNodeElement();
+                element.LinkClick += (s2, e2) => links++;
+                e.NodeElement = element;
+            };
+            tree.Nodes.Add(new DoubleLineTreeNode("Run 1", "file1.raw"));
+            RadListControl list = new RadListControl { Top = 110, Size = new Size(200, 60) };
+            list.CreatingVisualListItem += (s, e) => e.VisualItem = new ListVisualItemWithLinkLabelLeft();
+            Link item = new Link();
+            item.LinkClick += (s, e) => links += 10;
+            list.Items.Add(item);
+            using (Host.Show(tree, list))
+            {
+                TreeView view = Gui.All<TreeView>(tree).Single();
+                Rectangle node = view.Nodes[0].Bounds, row = list.GetItemRectangle(0);
+                foreach (double at in new[] { 0.25, 0.7 })
+                    Gui.Raise(view, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, node.X + 5, node.Y + (int)(node.Height * at), 0));
+                foreach (int x in new[] { row.Right - 5, row.X + 5 })
+                    Gui.Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, x, row.Y + row.Height / 2, 0));
+                Assert.Equal(11, links);
+            }
+        }
+
+        private class Library : DoubleLineListViewDataItem
+        {
+            public override string getFirstLine() => "Library A";
+
+            public override string getSecondLine() => "1200 precursors";
+        }
+
+        [Fact]
+        public void DoubleLineRowsAndTabsShowTheirSecondLine()
+        {
+            RadListView list = new RadListView();
+            BaseListViewVisualItem row = null;
+            list.VisualItemCreating += (s, e) => e.VisualItem = new DoubleLineListViewVisualItem();
+            list.VisualItemFormatting += (s, e) => row = e.VisualItem;
+            list.Items.Add(new Library());
+            Assert.Equal(new[] { "Library A", "1200 precursors" }, row.GetChildrenByType(typeof(RadLabelElement)).Select(l => ((RadLabelElement)l).Text));
+
+            RadPageView pages = new RadPageView();
+            pages.ItemCreating += (s, e) => e.Item = new RadPageViewDoubleLinedItem();
+            RadPageViewPage page = new RadPageViewPage { Text = "Experiment" };
+            pages.Pages.Add(page);
+            ((RadPageViewDoubleLinedItem)page.Item).FileNameLabel = "run.raw";
+            Assert.Equal(ContentAlignment.TopLeft, page.TextAlignment);
+            ((RadPageViewDoubleLinedItem)page.Item).FileNameLabel = "";
+            Assert.Equal(ContentAlignment.MiddleLeft, page.TextAlignment);
+        }
+
         private static int Painted(Bitmap image)
         {
             return Enumerable.Range(0, 256).Count(i => image.GetPixel(i % 16, i / 16).A > 0);

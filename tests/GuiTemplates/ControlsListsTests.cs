@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using GuiTemplates;
+using GuiTemplates.CustomRadTreeNodeEditor;
 using GuiTemplates.Utils;
 using Telerik.WinControls.UI;
 using Xunit;
@@ -189,6 +190,28 @@ namespace Tests.GuiTemplates
                 box.AppendText("alarm", Color.Red);
                 box.Select(7, 2);
                 Assert.Equal(Color.Red.ToArgb(), box.SelectionColor.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void NodeEditorEditsInAnAutoCompleteBox()
+        {
+            RadTreeView tree = new RadTreeView { AllowEdit = true };
+            RadTreeNode node = new RadTreeNode("Sample");
+            tree.Nodes.Add(node);
+            tree.EditorRequired += (s, e) => e.EditorType = typeof(CustomRadTreeNodeEditor);
+            CustomRadTreeViewEditorElement element = null;
+            tree.EditorInitialized += (s, e) => element = ((CustomRadTreeNodeEditor)e.Editor).EditorElement;
+            using (Host.Show(tree))
+            {
+                tree.SelectedNode = node;
+                Assert.True(tree.BeginEdit());
+                Assert.DoesNotContain(element.TextBoxItem, element.Children);
+                Assert.Contains(element.AutoCompleteBox, element.Children);
+                RadAutoCompleteBox box = Gui.All<RadAutoCompleteBox>(tree).Single();
+                box.Text = "Sample;Human;";
+                Gui.Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                Assert.Equal("Sample;Human;", node.Text);
             }
         }
     }
