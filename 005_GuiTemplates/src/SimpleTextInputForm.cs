@@ -143,11 +143,11 @@ namespace GuiTemplates {
 
             messageBox.Height = lines * 18;
             messageBox.Location = new Point(4, 3);
-            messageBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right; ;
+            messageBox.Dock = DockStyle.Top;
 
             Height += messageBox.Height;
 
-            textBoxPanel.Controls.Add(messageBox);
+            Controls.Add(messageBox);
             this.ResumeLayout();
             AutoReplaceWhitespaceWithUnderscore = true;
         }

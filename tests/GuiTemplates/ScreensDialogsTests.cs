@@ -97,6 +97,24 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
+        public void TextInputWithAMessageAndNoLabelShowsTheMessageAboveAUsableBox()
+        {
+            SimpleTextInputForm form = new SimpleTextInputForm("Rename", "old", "First line\nSecond line\nEnter the new name:", new Regex(@"[\w-]+"), true);
+            RadTextBox message = Gui.All<RadTextBox>(form).Single(b => b.ReadOnly), box = Gui.All<RadTextBox>(form).Single(b => !b.ReadOnly);
+            Rectangle shown = Rectangle.Empty, above = Rectangle.Empty;
+            Assert.Equal(DialogResult.OK, Dialog(form, () =>
+            {
+                shown = box.Parent.RectangleToScreen(Rectangle.Intersect(box.Bounds, box.Parent.ClientRectangle));
+                above = message.Parent.RectangleToScreen(message.Bounds);
+                box.Text = "older-1";
+                Click(Link(form, "OK"));
+            }));
+            Assert.True(above.Bottom <= shown.Top, above + " over " + shown);
+            Assert.True(shown.Height >= box.PreferredHeight, shown.Height + " px shown");
+            Assert.Equal("older-1", form.getUserInputText());
+        }
+
+        [Fact]
         public void TextInputRefusedEnterLeavesTheText()
         {
             SimpleTextInputForm form = new SimpleTextInputForm("Name", "", new Regex("[A-Za-z0-9_]*"), true, true);
