@@ -43,10 +43,10 @@ namespace EnvironmentVariables
         public float this[int index]
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get { return data1D[index]; }
+            get { return data[index / data.GetLength(1), index % data.GetLength(1)]; }
 
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            set { data1D[index] = value; }
+            set { data[index / data.GetLength(1), index % data.GetLength(1)] = value; }
         }
 
 

@@ -242,11 +242,11 @@ namespace ProteomicsTools.TransferObjects
 
         public FASTAFileProteinEntry createDecoy(ProteomicsTools.TransferObjects.SearchEngine.DecoyGenerator decoyGenerator, int index)
         {
-            string _proteinsequence = decoyGenerator.GenerateDecoyProtein(this._proteinsequence);
+            string _proteinsequence = decoyGenerator.GenerateDecoyProtein(this.Sequence);
 
             // The decoy gets the same parent file and an "INV_" header prefix, and it is marked as
             // a decoy.
-            FASTAFileProteinEntry entry = new FASTAFileProteinEntry("INV_" + this._header, _proteinsequence, index, this.FASTA, true);
+            FASTAFileProteinEntry entry = new FASTAFileProteinEntry("INV_" + this.FastaDescription, _proteinsequence, index, this.FASTA, true);
 
             // Sharing the target's grouping id keeps a decoy in the same inference group as the
             // protein it came from.
@@ -259,7 +259,7 @@ namespace ProteomicsTools.TransferObjects
         {
             // The copy rebuilds Meta and InferenceId from the header through the constructor; the
             // cache offset and IsIRT are not carried over.
-            FASTAFileProteinEntry entry = new FASTAFileProteinEntry(this._header, this._proteinsequence, this.parentFastaIndex, this.parent, this.IsDecoy);
+            FASTAFileProteinEntry entry = new FASTAFileProteinEntry(this.FastaDescription, this.Sequence, this.parentFastaIndex, this.parent, this.IsDecoy);
 
             return entry;
         }

@@ -77,6 +77,7 @@ namespace Tests.ChartLib
             Assert.Equal(Math.Log10(30), Assert.Single(e.getMaxValues(true)), 12);
             Assert.Equal(1, e.getUpperWhiskers(true), 12);
             Assert.False(new SimpleBoxPlotDataEntry(1, new double[] { 5 }, "one").IsValid);
+            Assert.False(new SimpleBoxPlotDataEntry(1, (double[])null, "none").IsValid);
         }
 
         [Fact]

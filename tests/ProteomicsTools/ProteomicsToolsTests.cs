@@ -51,6 +51,11 @@ namespace Tests.ProteomicsTools
             Assert.Equal("ALBU_HUMAN", fields["entry"]);
             Assert.Equal("", fields["desc"]);
             Assert.Equal("", fields["os"]);
+
+            // A missing prefix counts as missed, and the first field starts at the beginning.
+            fields = rule.Parse("P02768|ALBU_HUMAN Serum albumin OS=Homo sapiens", out missed);
+            Assert.Equal(1, missed);
+            Assert.Equal("P02768", fields["acc"]);
         }
 
         [Fact]

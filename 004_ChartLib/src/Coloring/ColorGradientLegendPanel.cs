@@ -24,6 +24,7 @@ namespace ChartLib.Coloring
         /// </summary>
         private void ColorGradientLegendPanel_Resize(object sender, EventArgs e)
         {
+            gradientImage?.Dispose();
             gradientImage = null;
             Invalidate();
         }
@@ -40,7 +41,7 @@ namespace ChartLib.Coloring
         public AColorGradientGenerator GradientGenerator
         {
             get { return colorGenerator; }
-            set { colorGenerator = value; gradientImage = null; this.Refresh(); }
+            set { colorGenerator = value; gradientImage?.Dispose(); gradientImage = null; this.Refresh(); }
         }
 
         public bool PrintAxisValues { get { return printAxisValues; } set { printAxisValues = value; } }
@@ -76,7 +77,7 @@ namespace ChartLib.Coloring
                     {
                         int xInd = i;
                         //here we draw a single line with the color indicated by the gradient
-                        gradImageGr.DrawLine(new Pen(colorGenerator.getColor(gradient), 1), xInd, 0, xInd, height - 1);
+                        using (Pen pen = new Pen(colorGenerator.getColor(gradient), 1)) gradImageGr.DrawLine(pen, xInd, 0, xInd, height - 1);
                         gradient += pixelDiff;
                     }
                     // Outline drawn last so it sits over the gradient edges.
@@ -101,8 +102,8 @@ namespace ChartLib.Coloring
                     string minValue = Math.Round(colorGenerator.Min, 3).ToFormattedString();
                     string maxValue = Math.Round(colorGenerator.Max, 3).ToFormattedString();
                     float maxValueWidth = e.Graphics.MeasureString(maxValue, Font).Width;
-                    e.Graphics.DrawString(minValue, Font, new SolidBrush(Color.Black), x - 4, y + height + 5);
-                    e.Graphics.DrawString(maxValue, Font, new SolidBrush(Color.Black), x + width - maxValueWidth + 4, y + height + 5);
+                    e.Graphics.DrawString(minValue, Font, Brushes.Black, x - 4, y + height + 5);
+                    e.Graphics.DrawString(maxValue, Font, Brushes.Black, x + width - maxValueWidth + 4, y + height + 5);
                 }
             }
         }

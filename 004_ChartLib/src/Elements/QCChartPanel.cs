@@ -41,8 +41,9 @@ namespace ChartLib.Elements
 
             //use tooltip to show info about event tags
             Object nearest; int ind;
+            using (Graphics graphics = this.CreateGraphics())
             if (GraphPane.FindNearestObject(new PointF(e.X, e.Y),
-                this.CreateGraphics(), out nearest, out ind))
+                graphics, out nearest, out ind))
             {
                 if (nearest is TextObj)
                 {

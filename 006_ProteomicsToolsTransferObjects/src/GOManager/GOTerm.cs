@@ -348,7 +348,8 @@ namespace ProteomicsTools.TransferObjects.GOManager
                 bool success = false;
                 int tri = 0;
                 // The replace is retried up to ten times, one second apart, for when the file is
-                // briefly locked. The result still reports true even if every try fails.
+                // briefly locked. When every try fails, the temporary file is deleted and the
+                // result reports false.
                 while (tri < 10 && !success)
                 {
                     try
@@ -363,6 +364,9 @@ namespace ProteomicsTools.TransferObjects.GOManager
                     }
                     tri++;
                 }
+                if (!success)
+                    File.Delete(tempFile);
+                update = success;
             }
             else
             {

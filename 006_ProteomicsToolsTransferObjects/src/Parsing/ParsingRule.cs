@@ -149,11 +149,13 @@ namespace ProteomicsTools.TransferObjects.Parsing
                 int currentToken = 0;
                 int start = 0;
                 // A leading split token is a prefix and not the end of a field. Parsing starts
-                // just after its first occurrence. If the prefix is absent, IndexOf gives -1, so
-                // pos becomes Length - 1.
+                // just after its first occurrence. If the prefix is absent, it counts as missed and
+                // parsing starts at the beginning.
                 if (parsingTokens[currentToken] is SplitToken)
                 {
-                    pos = toParse.IndexOf(parsingTokens[currentToken].Token) + parsingTokens[currentToken].Token.Length;
+                    pos = toParse.IndexOf(parsingTokens[currentToken].Token);
+                    missedTokens += pos >= 0 ? 0 : 1;
+                    pos = pos >= 0 ? pos + parsingTokens[currentToken].Token.Length : 0;
                     currentToken++;
                 }
 

@@ -99,7 +99,7 @@ namespace ChartLib.Elements.BoxPlot
         private void init(double[] values)
         {
             //we need at least two datavalues for a boxplot entry
-            isValid = values.Length > 1;
+            isValid = values != null && values.Length > 1;
 
             if (isValid)
             {

@@ -339,9 +339,8 @@ namespace ChartLib.Elements.BoxPlot
             }
             set
             {
-                // Enabling adds the item again each time it is set true; disabling never removes
-                // it.
                 logToggle = value;
+                customMenuItems.Remove(useLogScaleItem);
                 if (logToggle)
                 {
                     customMenuItems.Add(useLogScaleItem);
