@@ -62,8 +62,8 @@ namespace LicenseManager.Perspectives {
 
         private void initializeProductDropDown(Product defaultProduct) {
             LicenseManagerForm.SoftwareItem SWItemFound = null;
-            // Any exception ends loading with no message shown. Nodes added before the failure
-            // stay in the tree.
+            // Any exception ends loading with a message. Nodes added before the failure stay in
+            // the tree.
             try {
                 Product[] prods = RegDbDAO_LocalCacheWrapper.Instance.getAllProducts();
                 Dictionary<String, LicenseManagerForm.ProductTreeNode> ptns = new Dictionary<string, LicenseManagerForm.ProductTreeNode>();
@@ -87,7 +87,8 @@ namespace LicenseManager.Perspectives {
                     }
                     ptns[p.ProductName].Nodes.Add(si);
                 }
-            } catch {
+            } catch(Exception e) {
+                RadMessageBox.Show(this, "The products could not be loaded:\n" + e.Message, "Loading Failed", MessageBoxButtons.OK, RadMessageIcon.Error);
             }
             // The list style keeps the user from typing a value that is not in the tree.
             this.productDropDown.DropDownStyle = RadDropDownStyle.DropDownList;
@@ -149,8 +150,9 @@ namespace LicenseManager.Perspectives {
                 var request = WebRequest.Create(url) as HttpWebRequest;
                 request.Method = "HEAD";
                 var response = request.GetResponse() as HttpWebResponse;
+                HttpStatusCode status = response.StatusCode;
                 response.Close();
-                return response.StatusCode == HttpStatusCode.OK;
+                return status == HttpStatusCode.OK;
             } catch {
                 return false;
             }
