@@ -73,15 +73,17 @@ namespace Tests.PelbeRex
             Assert.Equal(3, calc.getRelativeQuantityRank(all[0]));
         }
 
-        [Fact]
-        public void AMissingSlaveValueLeavesItsPairOutOfBothSums()
+        [Theory]
+        [InlineData(double.NaN, 50)]
+        [InlineData(50, double.NaN)]
+        public void AMissingValueLeavesItsPairOutOfBothSums(double slaveA, double templateA)
         {
             Parent run1 = new Parent(1), run2 = new Parent(2);
-            // Run 2 is the template; run 1's a is not measured, so only b pairs: run 1 scales by 100 / 200.
-            Child a1 = Entity(run1, "a", double.NaN), b1 = Entity(run1, "b", 200);
+            // Run 2 is the template; one run's a is not measured, so only b pairs: run 1 scales by 100 / 200.
+            Child a1 = Entity(run1, "a", slaveA), b1 = Entity(run1, "b", 200);
             List<IGroup<string, int>> all = new List<IGroup<string, int>>
             {
-                a1, b1, Entity(run2, "a", 50), Entity(run2, "b", 100), Entity(run2, "c", 400)
+                a1, b1, Entity(run2, "a", templateA), Entity(run2, "b", 100), Entity(run2, "c", 400)
             };
             RelativeQuantityCalculator<string, int> calc = new RelativeQuantityCalculator<string, int>();
             calc.setNormalizedBasePeak(all);

@@ -347,8 +347,7 @@ namespace PelbeRex.Stats.Normalization.RelativeWithinGroup
 
         /// <summary>
         /// Sums the raw observed quantities over keys shared by the slave and template groups.
-        /// Template values are added only when the slave value is not NaN, so both sums cover the
-        /// same pairs.
+        /// A pair is added only when neither value is NaN, so both sums cover the same pairs.
         /// </summary>
         private void getCommonSetSums(ref double slaveQuantitySum, ref double templateQuantitySum, K slaveKey)
         {
@@ -369,12 +368,12 @@ namespace PelbeRex.Stats.Normalization.RelativeWithinGroup
                             double slaveQuantityBalance = slaveSet[firstIndex].Group.getEntityObservedQuantity(valueType, recalculate);
                             double templateQuantityBalance = entry.Group.getEntityObservedQuantity(valueType, recalculate);
 
-                            if (!double.IsNaN(slaveQuantityBalance))
+                            if (!double.IsNaN(slaveQuantityBalance) && !double.IsNaN(templateQuantityBalance))
                             {
                                 slaveQuantitySum += slaveQuantityBalance;
                             }
 
-                            if (!double.IsNaN(slaveQuantityBalance))
+                            if (!double.IsNaN(slaveQuantityBalance) && !double.IsNaN(templateQuantityBalance))
                             {
                                 templateQuantitySum += templateQuantityBalance;
                             }
