@@ -71,6 +71,20 @@ namespace Tests.PelbeRex
         }
 
         [Fact]
+        public void ATargetWithoutADensityKeepsANaNPepAndLeavesTheOthersValid()
+        {
+            Random random = new Random(3);
+            double[] decoys = Normal.Samples(random, 0, 1).Take(200).ToArray();
+            // No window around the lone top score holds two targets, so its target density is 0.
+            double[] targets = Normal.Samples(random, 0, 1).Take(200).Concat(new double[] { 1000 }).ToArray();
+
+            FDRResult result = QValue.calcQValuesFromNull(Scores(decoys, targets), 0.4, new KernelPValueEstimator(), true);
+
+            Assert.True(double.IsNaN(result.pep.Last()));
+            Assert.All(result.pep.Take(200), v => Assert.InRange(v, 0, 1));
+        }
+
+        [Fact]
         public void KernelPValuesMatchTheNormalTailOfTheNull()
         {
             double[] nulls = Normal.Samples(new Random(5), 0, 1).Take(4000).ToArray();

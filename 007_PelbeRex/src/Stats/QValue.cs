@@ -65,13 +65,13 @@ namespace PelbeRex.Stats
                 calculatePEPForObservation(o, result, decoyEstimator, targetEstimator);
             });
 
-            // Target indices ordered from highest to lowest score.
-            List<int> order = targetCScores.Select((x, i) => new KeyValuePair<double, int>(x, i)).OrderByDescending(x => x.Key).Select(x => x.Value).ToList();
+            // Target indices ordered from highest to lowest score; NaN entries stay NaN and are
+            // passed over.
+            List<int> order = targetCScores.Select((x, i) => new KeyValuePair<double, int>(x, i)).Where(x => !double.IsNaN(result.pep[x.Value])).OrderByDescending(x => x.Key).Select(x => x.Value).ToList();
 
-            for (int i = 1; i < result.pep.Count(); i++)
+            for (int i = 1; i < order.Count; i++)
             {
-                // Forces PEP never to fall as the score drops; NaN entries pass through Math.Max
-                // as NaN.
+                // Forces PEP never to fall as the score drops.
                 result.pep[order[i]] = Math.Max(result.pep[order[i]], result.pep[order[i - 1]]);
             }
         }
