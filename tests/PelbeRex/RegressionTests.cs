@@ -87,6 +87,7 @@ namespace Tests.PelbeRex
 
             Assert.Equal(20, free.predict(80), 1e-9);
             Assert.Throws<ArithmeticException>(() => free.revert(20));
+            Assert.Throws<ArithmeticException>(() => MovingAverageLocalRegression.Parse(free.Serialize()).revert(20));
             Assert.True(rising.predict(80) > rising.predict(40));
             Assert.Equal(30, rising.revert(rising.predict(30)), 1e-9);
         }

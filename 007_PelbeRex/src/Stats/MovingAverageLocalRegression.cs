@@ -191,7 +191,7 @@ namespace PelbeRex.Stats
                     int tmpStart = Math.Max(0, start);
                     // Clips the window at both ends: the right edge stops at the array end and the
                     // left part below 0 is cut off.
-                    int dataSize = Math.Min(xValues.Length - start, windowSize);
+                    int dataSize = Math.Min(xValues.Length - tmpStart, windowSize);
                     dataSize = Math.Min(start + windowSize - tmpStart, dataSize);
                     double[] subX = new double[dataSize];
                     double[] subY = new double[dataSize];
@@ -561,10 +561,11 @@ namespace PelbeRex.Stats
                         throw new Exception();
                     }
                 }
-                // A parsed instance keeps allowDecline at its default of false, so revert works on
-                // it.
+                // A fit that forbids declines has only rising segments, so a falling or flat one
+                // shows that declines were allowed, and revert then refuses as on the trained fit.
                 MovingAverageLocalRegression res = new MovingAverageLocalRegression
                 {
+                    allowDecline = tmpsublinears.Any(r => r.regression.K <= 0),
                     localRegressions = tmpsublinears,
                     useGlobalExtrapolationOfValues = useGlobalExtrapolationOfValues
                 };
