@@ -162,6 +162,8 @@ namespace Tests.PelbeRex
             Assert.Equal(17, parts[1].getMu(), 0.1);
             Assert.Equal(1.5, parts[0].getSigma(), 0.1);
             Assert.Equal(1.5, parts[1].getSigma(), 0.1);
+            Assert.Throws<ArgumentException>(() => new GaussMixtureModel(data, 3));
+            Assert.Throws<ArgumentException>(() => new GaussMixtureModel(data, new[] { 6 }));
         }
     }
 }

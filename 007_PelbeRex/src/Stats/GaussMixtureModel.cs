@@ -28,6 +28,9 @@ namespace PelbeRex.Stats
 
         public GaussMixtureModel(float[,] data, int components)
         {
+            // train fits exactly two components, component 0 and component 1.
+            if (components != 2)
+                throw new ArgumentException("The mixture model fits two components, not " + components);
             this.data = data;
             this.components = components;
             componentModels = new BasicNormalDistribution[this.components];
