@@ -102,7 +102,7 @@ namespace PelbeRex.Main
                     {
                         // Any second field containing "True", in any case, counts as decoy;
                         // anything else, including a missing word, counts as non-decoy.
-                        Classification trueFalse = dataLine[1].IndexOf("True", StringComparison.OrdinalIgnoreCase) >= 0 ? Classification.Decoy : Classification.NoDecoy;
+                        Classification trueFalse = dataLine.Length > 1 && dataLine[1].IndexOf("True", StringComparison.OrdinalIgnoreCase) >= 0 ? Classification.Decoy : Classification.NoDecoy;
                         observations.Add(new Observation(score, trueFalse));
                     }
 

@@ -86,8 +86,8 @@ namespace PelbeRex.Stats
             var rand = new Random(seed);
             for (int a = 0; a < yValues.Length; a++)
             {
-                // Random.Next(-1, 1) excludes the upper bound, so each y is shifted by -1 or 0.
-                yValues[a] = yValues[a] + rand.Next(-1, 1);
+                // Random.Next(-1, 2) excludes the upper bound, so each y is shifted by -1, 0 or 1.
+                yValues[a] = yValues[a] + rand.Next(-1, 2);
             }
         }
 

@@ -139,14 +139,16 @@ namespace PelbeRex.Stats
 
         public void Export(string path)
         {
-            System.IO.StreamWriter sw = new System.IO.StreamWriter(path);
-            sw.WriteLine("CScore\tQvalue");
-            for (int i = 0; i < this.forwardCvalues.Length; ++i)
+            using (System.IO.StreamWriter sw = new System.IO.StreamWriter(path))
             {
-                sw.WriteLine(forwardCvalues[i] + "\t" + forwardQvalues[i]);
-            }
+                sw.WriteLine("CScore\tQvalue");
+                for (int i = 0; i < this.forwardCvalues.Length; ++i)
+                {
+                    sw.WriteLine(forwardCvalues[i] + "\t" + forwardQvalues[i]);
+                }
 
-            sw.Close();
+                sw.Close();
+            }
         }
     }
 }
