@@ -464,6 +464,8 @@ namespace GuiTemplates
             : base()
         {
             this.BackColor = System.Drawing.Color.White;
+            // A right-aligned logo moves with the width, so a resize repaints the whole control.
+            this.ResizeRedraw = true;
         }
 
         public AboutTitleImageAlignment Alignment
@@ -485,15 +487,14 @@ namespace GuiTemplates
         }
 
         /// <summary>
-        /// Draws at natural size at the top; with Right alignment the x position is the clip width
-        /// minus the image width. The clip rectangle can be smaller than the control during partial
-        /// repaints, so the x position is taken from the clip, not the full control width.
+        /// Draws at natural size at the top; with Right alignment the x position is the control's
+        /// width minus the image width, also in a partial repaint whose clip is smaller.
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
             if (img != null)
-                e.Graphics.DrawImage(img, new PointF(alignment == AboutTitleImageAlignment.Left ? (float)0: (float)(e.ClipRectangle.Width - img.Width), (float)0));
+                e.Graphics.DrawImage(img, new PointF(alignment == AboutTitleImageAlignment.Left ? (float)0: (float)(ClientSize.Width - img.Width), (float)0));
         }
     }
 

@@ -99,6 +99,19 @@ namespace Tests.GuiTemplates
             form.Dispose();
         }
 
+        [Fact]
+        public void AboutLogoStaysRightAlignedInAPartialRepaint()
+        {
+            Bitmap logo = new Bitmap(40, 40), shown = new Bitmap(200, 40);
+            using (Graphics g = Graphics.FromImage(logo))
+                g.Clear(Color.Red);
+            AboutTitleImageBox box = new AboutTitleImageBox(logo) { Size = new Size(200, 40) };
+            using (Graphics g = Graphics.FromImage(shown))
+                Gui.Raise(box, "OnPaint", new PaintEventArgs(g, new Rectangle(150, 0, 50, 40)));
+            Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(180, 20).ToArgb());
+            box.Dispose();
+        }
+
         private class UnsavedPage : RadPageViewPage, IFocusableGuiElement
         {
             public bool Dirty;
