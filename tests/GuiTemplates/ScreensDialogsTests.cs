@@ -356,14 +356,18 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
-        public void NetworkLoginReportsAnUnreachablePathAndStaysOpen()
+        public void NetworkLoginReportsAnUnreachablePathOnceAndStaysOpen()
         {
             NetworkPathLoginPromptForm form = new NetworkPathLoginPromptForm(Path.Combine(Path.GetTempPath(), "no-such-share-" + Guid.NewGuid()));
             List<string> boxes = null;
             bool stayedOpen = false;
             Dialog(form, () =>
             {
-                boxes = Gui.Answer(() => Click(Link(form, "OK")));
+                boxes = Gui.Answer(() =>
+                {
+                    form.BeginInvoke(new Action(() => Click(Link(form, "OK")))); // a second OK, waiting while the first one runs
+                    Click(Link(form, "OK"));
+                });
                 stayedOpen = form.Visible;
                 form.Close();
             });

@@ -35,18 +35,27 @@ namespace LoginUiTest.LoginUi
             }
         }
 
+        private bool okRunning;
+
         /// <summary>
         /// Order is: before hook, then onLoginOkClicked, then after hook. The default after hook
-        /// closes the form, so subscribers read UserName/Password while it is still open.
+        /// closes the form, so subscribers read UserName/Password while it is still open. An OK
+        /// that a hook lets through (e.g. by DoEvents) while the last one runs is ignored.
         /// </summary>
         private void triggerClick(object sender, EventArgs e)
         {
+            if (okRunning)
+            {
+                return;
+            }
+            okRunning = true;
             doButtonOkActionBeforeEvent();
             if (onLoginOkClicked != null)
             {
                 onLoginOkClicked(sender, e);
             }
             doButtonOkActionAfterEvent();
+            okRunning = false;
         }
 
         public string UserName

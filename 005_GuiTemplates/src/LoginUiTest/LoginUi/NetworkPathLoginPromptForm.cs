@@ -56,7 +56,7 @@ namespace LoginUiTest.LoginUi
         {
             this.Cursor = Cursors.WaitCursor;
             // Lets the wait cursor paint before the connect call blocks. Other queued input is
-            // also handled here.
+            // also handled here; a second OK among it is ignored by the base form.
             Application.DoEvents();
             // A new connector is used on each attempt, and Connection is assigned only on success.
             NetworkPathConnector conn = new NetworkPathConnector();
