@@ -19,7 +19,8 @@ namespace GuiTemplates
             private object originalObject;
             public OrderingItem(string name, object originalObject, string line2 = null, Image icon = null)
             {
-                this.Text = name;
+                // A second line is shown under the name.
+                this.Text = line2 == null ? name : name + "\n" + line2;
                 this.Image = icon;
                 this.originalObject = originalObject;
 

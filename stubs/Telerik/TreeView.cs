@@ -891,7 +891,7 @@ namespace Telerik.WinControls.UI
             }
             TreeNode tn = new TreeNode(node.Text) { Tag = node };
             node.View = tn;
-            if (createNodeElement != null && node.ItemHeight > view.ItemHeight)
+            if ((createNodeElement != null || AllowArbitraryItemHeight) && node.ItemHeight > view.ItemHeight)
             {
                 view.ItemHeight = node.ItemHeight;
             }

@@ -131,12 +131,13 @@ namespace Tests.GuiTemplates
         public void ReorderSortsByTheOfferedOrderAndHandsBackTheCallersObjects()
         {
             List<ReorderRunsForm.OrderingItem> items = new[] { "run C", "run A", "run B" }
-                .Select(n => new ReorderRunsForm.OrderingItem(n, n.ToUpper())).ToList();
+                .Select(n => new ReorderRunsForm.OrderingItem(n, n.ToUpper(), n.Replace("run", "file"))).ToList();
             ReorderRunsForm form = new ReorderRunsForm(items, new IComparer<ReorderRunsForm.OrderingItem>[] { new ReorderRunsForm.NameOrder() });
             Assert.False(string.IsNullOrEmpty(form.MessageText)); // the text from the form's own resources
             RadContextMenu menu = (RadContextMenu)typeof(ReorderRunsForm).GetField("orderByMenu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
             Assert.Equal(DialogResult.OK, Dialog(form, () =>
             {
+                Assert.Equal("run C\nfile C", Gui.All<TreeView>(form).Single().Nodes[0].Text); // the second line shows
                 Assert.Equal("Sort by Name", menu.Items[0].Text);
                 menu.Items[0].PerformClick();
                 LinkClick(Link(form, "Apply"));
