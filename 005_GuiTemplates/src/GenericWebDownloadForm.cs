@@ -87,7 +87,13 @@ namespace GuiTemplates
         {
             // Subscribers get an open read-only stream on the temporary file and must close it.
             // A failed or cancelled download (no answer, error status, Cancel) raises
-            // ServerTimeout instead. The form disposes itself right after.
+            // ServerTimeout instead. The form disposes itself right after. WebClient raises this on
+            // a pool thread (the download starts off the UI thread), so it re-enters on the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action<object, AsyncCompletedEventArgs>(client_DownloadFileCompleted), sender, e);
+                return;
+            }
             if (e.Error != null)
             {
                 if (this.ServerTimeout != null)
@@ -126,9 +132,9 @@ namespace GuiTemplates
             }
 
             // Maximum is set before Value1, so the value is not checked against an older, smaller
-            // maximum.
+            // maximum. An unknown total (no content length, -1 bytes) leaves the bar empty.
             this.progressBar.Maximum = total;
-            this.progressBar.Value1 = done;
+            this.progressBar.Value1 = Math.Min(done, total);
         }
 
         private void OnServerResponded(Stream stream)

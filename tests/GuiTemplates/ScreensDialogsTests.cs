@@ -190,17 +190,21 @@ namespace Tests.GuiTemplates
             Assert.Equal(new[] { 10.0, 84, 5, 42 }, new[] { dialog.RangeStart, dialog.RangeEnd, dialog.RangeStartCorrected, dialog.RangeEndCorrected });
         }
 
-        /// <summary>Shows a download form for url, with cancel clicks Cancel after 0.5 s, and waits (at most 20 s) for its outcome.</summary>
+        /// <summary>
+        /// Shows a download form for url, with cancel clicks Cancel after 0.5 s, and waits (at most 20 s) for its outcome,
+        /// which the form must hand over on the UI thread.
+        /// </summary>
         private static string Download(string url, bool cancel = false)
         {
             string outcome = null;
+            Thread ui = Thread.CurrentThread;
             GenericWebDownloadForm form = new GenericWebDownloadForm(url);
             form.ServerResponded += (s, stream) =>
             {
                 using (stream)
-                    outcome = new StreamReader(stream).ReadToEnd();
+                    outcome = Thread.CurrentThread == ui ? new StreamReader(stream).ReadToEnd() : "off the UI thread";
             };
-            form.ServerTimeout += (s, e) => outcome = "timeout";
+            form.ServerTimeout += (s, e) => outcome = Thread.CurrentThread == ui ? "timeout" : "off the UI thread";
             form.Show();
             for (int i = 0; i < 100 && outcome == null; i++)
             {
