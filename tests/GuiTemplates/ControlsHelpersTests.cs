@@ -175,24 +175,29 @@ namespace Tests.GuiTemplates
         private class Export : IBackgroundWorkerProtocol
         {
             public object Result;
+            public bool Fails;
 
             public void doWork(object sender, DoWorkEventArgs e)
             {
                 ((BackgroundWorker)sender).ReportProgress(50);
+                if (Fails)
+                    throw new IOException("disk full");
                 e.Result = e.Argument + " done";
             }
 
             public void progressChanged() { }
 
-            public void onWorkCompleted(object sender, RunWorkerCompletedEventArgs e) => Result = e.Result;
+            public void onWorkCompleted(object sender, RunWorkerCompletedEventArgs e) => Result = e.Error != null ? e.Error.Message : e.Result;
 
             public string getInitializationMessage() => "Starting";
         }
 
-        [Fact]
-        public void ProgressPanelAnnouncesTheStartRunsTheWorkAndHidesWhenDone()
+        [Theory]
+        [InlineData(false, "table done")]
+        [InlineData(true, "disk full")]
+        public void ProgressPanelAnnouncesTheStartRunsTheWorkAndHidesWhenDone(bool fails, string result)
         {
-            Export export = new Export();
+            Export export = new Export { Fails = fails };
             TemplateProgressBarPanel panel = new TemplateProgressBarPanel(export);
             using (Host.Show(panel))
             {
@@ -200,7 +205,7 @@ namespace Tests.GuiTemplates
                 ProgressBarTemplate bar = Gui.All<ProgressBarTemplate>(panel).Single();
                 Assert.Equal("Starting", bar.Text);
                 Host.Pump(5000, () => export.Result != null && !bar.Visible);
-                Assert.Equal("table done", export.Result);
+                Assert.Equal(result, export.Result);
                 Assert.False(bar.Visible);
             }
         }

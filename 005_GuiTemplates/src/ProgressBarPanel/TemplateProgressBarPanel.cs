@@ -47,8 +47,8 @@ namespace GuiTemplates.ProgressBarPanel
         }
 
         /// <summary>
-        /// Runs on the worker thread. Any exception from doWork is turned into a cancellation, so
-        /// the completion handler then skips onWorkCompleted.
+        /// Runs on the worker thread. An exception from doWork goes on to the worker, which hands
+        /// it to onWorkCompleted as the error.
         /// </summary>
         private void worker_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -62,9 +62,9 @@ namespace GuiTemplates.ProgressBarPanel
 
                 }
                 workerProtocol.doWork(sender, e);
-            } catch (Exception ep)
+            } catch (Exception)
             {
-                e.Cancel = true;
+                throw;
             }
 
         }
