@@ -54,16 +54,13 @@ namespace GuiTemplates
         private void sendReportLink_Click(object sender, EventArgs e)
         {
             System.Diagnostics.Process email = new System.Diagnostics.Process();
-            // Line breaks are written as percent-escaped CR LF so they survive inside the mailto
-            // body.
-            string body = exceptionTextBox.Text.Replace("\r\n", "%0d%0A");
-            // A bare ampersand would start a new mailto parameter and cut the body short, so it is
-            // swapped for a marker.
-            body = body.Replace("&", "[ref]");
+            // The body is percent-escaped as a whole, so line breaks, '%', '#', '?' and '&' survive
+            // inside the mailto body.
+            string body = Uri.EscapeDataString(exceptionTextBox.Text);
             // The software version is not part of the subject; it only reaches the mail through
             // the body text.
             email.StartInfo.FileName = "mailto:" + destEmail +
-                "?subject=[Error Report] " + software + "&body=" + body;
+                "?subject=" + Uri.EscapeDataString("[Error Report] " + software) + "&body=" + body;
             email.Start();
         }
 
