@@ -42,7 +42,9 @@ namespace GuiTemplates.FileSystemTree
             Icon icon = FileUtil.ExtractAssociatedIcon(path);
 
             if (icon != null)
-                return ((Image)icon.ToBitmap()).Resize(16, 16);
+                using (icon)
+                using (Bitmap full = icon.ToBitmap())
+                    return full.Resize(16, 16);
 
             return null;
         }

@@ -593,8 +593,9 @@ namespace GuiTemplates.FileSystemTree
             return !args.Cancel;
         }
         /// <summary>
-        /// The deleting event and editability are checked only for the focused node. Every selected
-        /// node is then deleted after a single confirmation.
+        /// The deleting event is checked only for the focused node. Every selected node that is
+        /// editable is then deleted after a single confirmation; a failed delete stops the rest and
+        /// is reported.
         /// </summary>
         protected virtual void mnuDeleteSelectedNodes(object sender, EventArgs e)
         {
@@ -609,7 +610,7 @@ namespace GuiTemplates.FileSystemTree
                     {
                         foreach (RadTreeNode node in treeNodes)
                         {
-                            if (node is FileSystemNode)
+                            if (node is FileSystemNode && ((FileSystemNode)node).IsEditable)
                                 ((FileSystemNode)node).Delete();
                         }
                     }
@@ -617,6 +618,7 @@ namespace GuiTemplates.FileSystemTree
                     {
                         this.VerticalScroll.Value = 0;
                         this.HorizontalScroll.Value = 0;
+                        RadMessageBox.Show(this, "Not all of the selected content could be deleted.", "Deleting...", MessageBoxButtons.OK, RadMessageIcon.Error);
                     }
                 }
             }
