@@ -37,6 +37,7 @@ namespace GuiTemplates
             radPanel1.PanelElement.BackColor = Color.WhiteSmoke;
             radPanel1.BackColor = Color.WhiteSmoke;
             // The form opens 100 pixels up and left of the mouse pointer.
+            this.StartPosition = FormStartPosition.Manual;
             this.Location = new Point(Cursor.Position.X - 100, Cursor.Position.Y - 100);
 
             if (isHTML)

@@ -157,13 +157,12 @@ namespace GuiTemplates
             {
                 this.Visible = true;
                 var messageCount = "";
-                // Next/Previous are only shown once there are two or more messages, e.g. index 1
-                // of 3 shows " - [ 2 / 3 ]". With one message the links keep whatever visibility
-                // they had.
+                // Next/Previous are only shown while there are two or more messages, e.g. index 1
+                // of 3 shows " - [ 2 / 3 ]".
+                nextLink.Visible = previousWarnings.Count > 1;
+                previousLink.Visible = previousWarnings.Count > 1;
                 if (previousWarnings.Count > 1)
                 {
-                    nextLink.Visible = true;
-                    previousLink.Visible = true;
                     messageCount = " - [ " + (currentlySelectedIndex + 1) + " / " + previousWarnings.Count + " ]";
                 }
 
