@@ -16,20 +16,20 @@ namespace GuiTemplates
         public static bool ApplyFilter(object value, Telerik.WinControls.Data.FilterOperator filter, object filterValue)
         {
             // Strings and nulls take the text path, so a null cell in a numeric column is tested
-            // with text rules. filterValue must then be a string or null, or the cast throws.
+            // with text rules; a filterValue that is no string is then taken as none.
             if (value is String || value == null)
             {
-                return ApplyTextFilter((string)value, filter, (string)filterValue);
+                return ApplyTextFilter((string)value, filter, filterValue as string);
             }
             else if (value.IsNumber())
             {
                 if (filterValue != null)
                 {
-                    // Any numeric type is compared as a double. A null filterValue always gives false
-                    // here.
+                    // Any numeric type is compared as a double.
                     return ApplyNumericFilter(Convert.ToDouble(value), filter, Convert.ToDouble(filterValue));
                 }
-                return false;
+                // Without a filterValue only IsNotNull and None match a number.
+                return filter == Telerik.WinControls.Data.FilterOperator.IsNotNull || filter == Telerik.WinControls.Data.FilterOperator.None;
             }
 
             return false;
@@ -47,10 +47,9 @@ namespace GuiTemplates
                     case Telerik.WinControls.Data.FilterOperator.EndsWith:
                         return value.EndsWith(filterValue);
                     case Telerik.WinControls.Data.FilterOperator.IsContainedIn:
-                        // Matches only when the filter text is inside the value and the value
-                        // neither starts nor ends with it, e.g. "abc" against "b" is true and
-                        // against "a" is false.
-                        return value.Contains(filterValue) && !value.StartsWith(filterValue) && !value.EndsWith(filterValue);
+                        // Matches when the value is inside the filter text, e.g. "ab" against
+                        // "abc" is true and "abc" against "b" is false.
+                        return filterValue.Contains(value);
                     case Telerik.WinControls.Data.FilterOperator.IsEqualTo:
                         return value.Equals(filterValue);
                     case Telerik.WinControls.Data.FilterOperator.IsGreaterThan:
@@ -64,13 +63,12 @@ namespace GuiTemplates
                     case Telerik.WinControls.Data.FilterOperator.IsLessThanOrEqualTo:
                         return value.CompareTo(filterValue) <= 0;
                     case Telerik.WinControls.Data.FilterOperator.IsLike:
-                        // The filter text is taken as a regular expression, so characters like "."
-                        // or "(" have special meaning, and a malformed pattern throws
-                        // ArgumentException.
-                        Regex regex = new Regex(filterValue);
+                        // The filter text is matched as typed, so characters like "." or "(" have
+                        // no special meaning.
+                        Regex regex = new Regex(Regex.Escape(filterValue));
                         return regex.IsMatch(value);
                     case Telerik.WinControls.Data.FilterOperator.IsNotLike:
-                        Regex regex2 = new Regex(filterValue);
+                        Regex regex2 = new Regex(Regex.Escape(filterValue));
                         return !regex2.IsMatch(value);
                     case Telerik.WinControls.Data.FilterOperator.NotContains:
                         return !value.Contains(filterValue);
@@ -112,7 +110,7 @@ namespace GuiTemplates
                     case Telerik.WinControls.Data.FilterOperator.EndsWith:
                         return value.ToString().EndsWith(filterValue.ToString());
                     case Telerik.WinControls.Data.FilterOperator.IsContainedIn:
-                        return value.ToString().Contains(filterValue.ToString()) && !value.ToString().StartsWith(filterValue.ToString()) && !value.ToString().EndsWith(filterValue.ToString());
+                        return filterValue.ToString().Contains(value.ToString());
                     case Telerik.WinControls.Data.FilterOperator.IsEqualTo:
                         // Exact double equality; values that differ only by rounding do not match.
                         return value.Equals(filterValue);
@@ -126,10 +124,10 @@ namespace GuiTemplates
                     case Telerik.WinControls.Data.FilterOperator.IsLessThanOrEqualTo:
                         return value <= filterValue;
                     case Telerik.WinControls.Data.FilterOperator.IsLike:
-                        Regex regex = new Regex(filterValue.ToString());
+                        Regex regex = new Regex(Regex.Escape(filterValue.ToString()));
                         return regex.IsMatch(value.ToString());
                     case Telerik.WinControls.Data.FilterOperator.IsNotLike:
-                        Regex regex2 = new Regex(filterValue.ToString());
+                        Regex regex2 = new Regex(Regex.Escape(filterValue.ToString()));
                         return !regex2.IsMatch(value.ToString());
                     case Telerik.WinControls.Data.FilterOperator.NotContains:
                         return !value.ToString().Contains(filterValue.ToString());

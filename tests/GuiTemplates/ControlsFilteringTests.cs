@@ -145,13 +145,64 @@ namespace Tests.GuiTemplates
             Assert.Equal(1, heavy.Calls);
         }
 
+        private class NodeDateFilter : ADateTimeFilter
+        {
+            protected override DateTime? getFilterBaseValue(RadTreeNode node, object value) { return (DateTime?)value; }
+            public override bool dealsWithThisKindOfNode(RadTreeNode node, object value) { return true; }
+            protected override string getName() { return "Date"; }
+            public override string getToolTip() { return ""; }
+        }
+
+        private class DateFilter : ADateTimeFilterMethod
+        {
+            protected override DateTime? getFilterBaseValue(object o) { return (DateTime?)o; }
+            protected override string getName() { return "Date"; }
+            public override string getToolTip() { return ""; }
+        }
+
+        private class TextFilter : ATextFilterMethod
+        {
+            protected override string getValueFromObject(object o) { return (string)o; }
+            protected override string getName() { return "Text"; }
+            public override string getToolTip() { return ""; }
+        }
+
+        [Fact]
+        public void DateFiltersKeepTheWholeEndDayAndNothingAfterIt()
+        {
+            NodeDateFilter nodeFilter = new NodeDateFilter();
+            DateFilter filter = new DateFilter();
+            foreach (RadPanel panel in new[] { nodeFilter.getFilterInputForm(), filter.getFilterInputForm() })
+                panel.Controls.OfType<RadDateTimePicker>().Single(p => p.Dock == DockStyle.Right).NullableValue = new DateTime(2026, 3, 5);
+            nodeFilter.initFilter();
+            filter.initFilter();
+            Assert.True(nodeFilter.doFilter(null, new DateTime(2026, 3, 5, 23, 0, 0)));
+            Assert.False(nodeFilter.doFilter(null, new DateTime(2026, 3, 6)));
+            Assert.True(filter.doesObjectPassFilter(new DateTime(2026, 3, 5, 23, 0, 0)));
+            Assert.False(filter.doesObjectPassFilter(new DateTime(2026, 3, 6)));
+        }
+
+        [Fact]
+        public void TextFilterSetBeforeItsPanelIsShownFilters()
+        {
+            TextFilter filter = new TextFilter();
+            filter.setFilter("app");
+            filter.initFilter();
+            Assert.True(filter.doesObjectPassFilter("Apple"));
+            Assert.False(filter.doesObjectPassFilter("Pear"));
+            Assert.Equal("app", filter.getFilterInputForm().Controls.OfType<TextBox>().Single().Text);
+        }
+
         [Theory]
-        [InlineData("abc", FilterOperator.IsContainedIn, "b", true)]
-        [InlineData("abc", FilterOperator.IsContainedIn, "a", false)]
+        [InlineData("ab", FilterOperator.IsContainedIn, "abc", true)]
+        [InlineData("abc", FilterOperator.IsContainedIn, "b", false)]
         [InlineData("abc", FilterOperator.StartsWith, "ab", true)]
         [InlineData("abc", FilterOperator.NotContains, "b", false)]
-        [InlineData("a1c", FilterOperator.IsLike, "^a\\dc$", true)]
+        [InlineData("a[1]", FilterOperator.IsLike, "[1", true)]
+        [InlineData("abc", FilterOperator.IsLike, "a.c", false)]
         [InlineData(null, FilterOperator.IsNull, null, true)]
+        [InlineData(null, FilterOperator.IsNull, 5, true)]
+        [InlineData(5, FilterOperator.IsNotNull, null, true)]
         [InlineData(5, FilterOperator.IsGreaterThan, 3, true)]
         [InlineData(2.5, FilterOperator.IsLessThanOrEqualTo, 2.5, true)]
         [InlineData(2.5, FilterOperator.IsEqualTo, null, false)]

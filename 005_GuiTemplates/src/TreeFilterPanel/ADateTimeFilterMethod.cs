@@ -38,7 +38,7 @@ namespace GuiTemplates.TreeFilterPanel
                 {
                     if (left != null && right != null)
                     {
-                        return left <= val && val <= right;
+                        return left <= val && val < right;
                     }
                     else if (left != null)
                     {
@@ -47,7 +47,7 @@ namespace GuiTemplates.TreeFilterPanel
                     }
                     else if (right != null)
                     {
-                        return val <= right;
+                        return val < right;
                     }
                 }
             }
@@ -78,10 +78,10 @@ namespace GuiTemplates.TreeFilterPanel
             right = rightBorder.NullableValue;
             if(right != null)
             {
-                // Moves the upper bound one day ahead so that more of the chosen end date is
-                // included: a pick of 10 Mar 00:00 becomes 11 Mar 00:00, and the check is still
-                // inclusive.
-                right = right.Value.AddDays(1);
+                // Moves the upper bound to the midnight after the chosen end date, so that the
+                // whole end date is included: a pick of 10 Mar becomes 11 Mar 00:00, which is left
+                // out.
+                right = right.Value.Date.AddDays(1);
             }
         }
 

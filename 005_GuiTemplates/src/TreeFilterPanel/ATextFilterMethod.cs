@@ -77,7 +77,7 @@ namespace GuiTemplates.TreeFilterPanel
                 RadPanel ret = new RadPanel();
                 RadLabel lblFilterValue = new RadLabel();
                 // filterBox only exists after the panel is built; initFilter and clear check for
-                // null, setFilter does not.
+                // null, setFilter builds the panel first.
                 filterBox = new TextBox();
 
                 lblFilterValue.Text = this.ValueName() + ":  ";
@@ -102,6 +102,7 @@ namespace GuiTemplates.TreeFilterPanel
 
         public void setFilter(string value)
         {
+            getFilterInputForm();
             this.filterBox.Text = value;
         }
 

@@ -44,7 +44,7 @@ namespace GuiTemplates.GenericTreeFiltering.Filtering.AbstractFilter
             {
                 if (left != null && right != null)
                 {
-                    return left.Value <= value && value <= right.Value;
+                    return left.Value <= value && value < right.Value;
                 }
                 else if (left != null)
                 {
@@ -52,7 +52,7 @@ namespace GuiTemplates.GenericTreeFiltering.Filtering.AbstractFilter
                 }
                 else if (right != null)
                 {
-                    return value <= right.Value;
+                    return value < right.Value;
                 }
 
             }
@@ -77,10 +77,10 @@ namespace GuiTemplates.GenericTreeFiltering.Filtering.AbstractFilter
             // getFilterInputForm must have run first, because the pickers are created there.
             left = leftBorder.NullableValue;
             right = rightBorder.NullableValue;
-            // The upper date is moved to the next day at midnight, so for example an end date of 5
-            // March includes values through 6 March at 00:00:00.
+            // The upper date is moved to the next day at midnight and left out, so for example an
+            // end date of 5 March includes values up to, not including, 6 March at 00:00:00.
             if (right != null)
-                right = right.Value.AddDays(1);
+                right = right.Value.Date.AddDays(1);
 
         }
 
