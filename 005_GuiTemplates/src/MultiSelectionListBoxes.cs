@@ -60,18 +60,17 @@ namespace GuiTemplates
         /// <param name="displayOptions">List to set</param>
         public void setOptions(IEnumerable<string> displayOptions)
         {
-            // Both boxes are cleared only for a non-null list; with null the current items stay
-            // and the field is still overwritten.
+            // Only a non-null list replaces the options; with null the current items and options
+            // stay.
             if (displayOptions != null)
             {
                 lbOptions.Items.Clear();
                 lbSelections.Items.Clear();
-            }
 
-            this.options = displayOptions;
-            // Items are added in the given order; the selections box starts empty after a non-null
-            // call.
-            lbOptions.Items.AddRange(this.options);
+                this.options = displayOptions;
+                // Items are added in the given order; the selections box starts empty.
+                lbOptions.Items.AddRange(this.options);
+            }
         }
 
         /// <summary>
@@ -412,7 +411,7 @@ namespace GuiTemplates
             this.labelOptions.Location = new Point(0, 0);
             this.labelSelections.Location = new Point(leftBoxLocation.X + newWidth + 30, this.labelSelections.Location.Y);
             this.buttonSelect.Location = new Point(leftBoxLocation.X + newWidth + 5, this.buttonSelect.Location.Y);
-            this.buttonUnselect.Location = new Point(leftBoxLocation.X + newWidth + 10, this.buttonUnselect.Location.Y);
+            this.buttonUnselect.Location = new Point(leftBoxLocation.X + newWidth + 15, this.buttonUnselect.Location.Y);
             this.Width += 2*widthDelta;
         }
 

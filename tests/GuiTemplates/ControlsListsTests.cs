@@ -102,6 +102,10 @@ namespace Tests.GuiTemplates
                 Assert.Equal(new[] { "blue" }, boxes.getUnSelectedOptions());
                 boxes.applyFilter(null);
                 Assert.Equal(new[] { "blue", "red", "green" }, boxes.getUnSelectedOptions());
+                // No list keeps the options.
+                boxes.setOptions(null);
+                boxes.applyFilter(new[] { "red" });
+                Assert.Equal(new[] { "blue", "green" }, boxes.getUnSelectedOptions());
             }
         }
 
