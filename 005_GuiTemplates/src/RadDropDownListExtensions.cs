@@ -35,16 +35,24 @@ namespace GuiTemplates
         public static void FixMultipleMonitorsissue(this RadDropDownButton butt)
         {
             butt.DropDownButtonElement.DropDownOpening +=new CancelEventHandler(DropDownList_PopupOpening);
-            butt.DropDownButtonElement.DropDownOpened += new EventHandler(DropDownList_PopupOpened);
+            butt.DropDownButtonElement.DropDownOpened += new EventHandler(butt_DropDownOpened);
             butt.DropDownClosed += new EventHandler(butt_DropDownClosed);
+        }
+
+        private static void butt_DropDownOpened(object sender, EventArgs e)
+        {
+            RadDropDownButtonElement butt = sender as RadDropDownButtonElement;
+            if (butt != null)
+            {
+                butt.DropDownMenu.Location = savedLocation;
+                butt.DropDownMenu.LocationChanged += PopupForm_LocationChanged;
+            }
         }
 
         private static void butt_DropDownClosed(object sender, EventArgs e)
         {
-            RadDropDownListElement   list = sender as RadDropDownListElement;
-            // The button's DropDownClosed sender is cast to a list element, so this removes the
-            // handler only when the sender really is one.
-            if (list != null) list.PopupForm.LocationChanged -= PopupForm_LocationChanged;
+            RadDropDownButton butt = sender as RadDropDownButton;
+            if (butt != null) butt.DropDownButtonElement.DropDownMenu.LocationChanged -= PopupForm_LocationChanged;
         }
 
         public static void FixMultipleMonitorsIssue(this RadGridView gridView)

@@ -147,6 +147,8 @@ namespace Telerik.WinControls.UI
 
         public DropDownButtonArrowPosition ArrowPosition { get; set; }
 
+        public RadDropDownMenu DropDownMenu { get; internal set; }
+
         public event CancelEventHandler DropDownOpening;
 
         public event EventHandler DropDownOpened;
@@ -199,6 +201,7 @@ namespace Telerik.WinControls.UI
                 {
                     dropDownButtonElement = new RadDropDownButtonElement();
                     dropDownButtonElement.Host = this;
+                    dropDownButtonElement.DropDownMenu = menu;
                     dropDownButtonElement.ActionButton.Host = this;
                 }
                 return dropDownButtonElement;

@@ -340,6 +340,36 @@ namespace Tests.GuiTemplates
         }
 
         [Fact]
+        public void FixedDropDownButtonMenuStaysWhereItWasOpenedUntilClosed()
+        {
+            RadDropDownButton button = new RadDropDownButton { Text = "Menu" };
+            button.Items.Add(new RadMenuItem("Copy"));
+            button.FixMultipleMonitorsissue();
+            using (Form form = Host.Show(button))
+            {
+                Gui.Raise(button, "OnClick", EventArgs.Empty);
+                ContextMenuStrip menu = button.DropDownButtonElement.DropDownMenu;
+                Point opened = menu.Location;
+                menu.Location = new Point(opened.X + 50, opened.Y);
+                Assert.Equal(opened, menu.Location);
+                menu.Close();
+                Application.DoEvents();
+                menu.Location = new Point(opened.X + 50, opened.Y);
+                Assert.Equal(opened.X + 50, menu.Location.X);
+            }
+        }
+
+        [Fact]
+        public void RecursiveDisposeDisposesEveryChild()
+        {
+            Panel panel = new Panel();
+            Button[] children = { new Button(), new Button(), new Button() };
+            panel.Controls.AddRange(children);
+            panel.RecursiveDispose();
+            Assert.All(children, c => Assert.True(c.IsDisposed));
+        }
+
+        [Fact]
         public void HandleCheckerCountsWhereUser32IsMissing()
         {
             Assert.True(UIHandleChecker.countUserObjects() >= 0);

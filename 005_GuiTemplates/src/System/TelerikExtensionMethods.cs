@@ -83,7 +83,8 @@ namespace System
 
 				public static void RecursiveDispose(this Control c) {
 						//dispose child controls
-						foreach (Control ctrl in c.Controls) {
+						// A copy is walked, since each disposed child leaves c.Controls.
+						foreach (Control ctrl in c.Controls.Cast<Control>().ToList()) {
 								ctrl.RecursiveDispose();
 						}
 						// Children are disposed first and then detached, so the parent's Dispose
