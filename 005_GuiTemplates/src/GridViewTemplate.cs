@@ -97,6 +97,7 @@ namespace GuiTemplates
 
         public void enableRowEditing()
         {
+            this.ReadOnly = false;
             this.AllowEditRow = true;
         }
 
