@@ -402,6 +402,7 @@ namespace GuiTemplates
                         this.selectionPanel.Visible = this.selectionPanel.Visible || dropi.Count>1;
                     }
                 }
+                text.Dispose();
                 this.lastSelectedObject = selectedObject;
             }
         }

@@ -81,7 +81,7 @@ namespace GuiTemplates
             }
             else if (child == null && lastControl != null)
             {
-                toolTipBox.Hide(lastControl);
+                toolTipBox.Hide(this);
             }
             lastControl = child;
         }
@@ -106,11 +106,10 @@ namespace GuiTemplates
                 base.OnPaint(e);
                 return;
             }
-            // A disabled label in label mode is drawn as black text at the clip origin instead of
-            // the grey link.
+            // A disabled label in label mode is drawn as black text instead of the grey link.
             using (Brush brush = new SolidBrush(Color.Black))
             {
-                e.Graphics.DrawString(this.Text, this.Font, brush, new PointF(e.ClipRectangle.X, e.ClipRectangle.Y));
+                e.Graphics.DrawString(this.Text, this.Font, brush, new PointF(0, 0));
             }
         }
 

@@ -38,7 +38,7 @@ namespace GuiTemplates
             contentPanel.Anchor = AnchorStyles.None;
             // Places the inner panel at (-c, -c) and makes it 2c larger, so with c = 1 one pixel
             // is cut off on every side.
-            contentPanel.Location = new Point(-c);
+            contentPanel.Location = new Point(-c, -c);
             contentPanel.Size = new Size(this.Size.Width + c * 2, this.Size.Height + c * 2);
             contentPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         }

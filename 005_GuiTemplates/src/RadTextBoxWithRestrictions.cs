@@ -231,12 +231,13 @@ namespace GuiTemplates {
                         // Outer edges keep the parent padding and inner edges get 1, so
                         // neighbouring panels are separated by 2.
                         panel.Padding = new Padding(newPadding.Left, newPadding.Top, 1, newPadding.Bottom);
-                    } else if (counter == 1) {
+                    } else if (counter < part.Count - 1) {
                         panel.Padding = new Padding(1, newPadding.Top, 1, newPadding.Bottom);
-                    } else if (counter == 2) {
+                    } else {
                         panel.Padding = new Padding(1, newPadding.Top, newPadding.Right, newPadding.Bottom);
                     }
                     SplitPanels.Add(panel);
+                    counter++;
                 }
             } else if (part.Count > 1) {
 

@@ -331,6 +331,8 @@ namespace GuiTemplates
             {
                 components.Dispose();
             }
+            if (disposing)
+                delayTimer.Dispose();
             base.Dispose(disposing);
         }
 

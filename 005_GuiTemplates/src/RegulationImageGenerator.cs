@@ -86,9 +86,9 @@ namespace GuiTemplates
                     // The shade comes from the slot, not the exact ratio, so slot 11 always uses
                     // 0.44.
                     regulationFactor = (double)regulationIndex / (double)IMAGEPOOL[0][0].Length;
-                    // Adds 2 px so the smallest circle stays visible; the largest, 15 px, still
-                    // fits in 16.
-                    imageSize += MIN_IMAGE_SIZE;
+                    // Drawn at the slot's size plus 2 px so the smallest circle stays visible; the
+                    // largest, 14 px, fits in 16.
+                    imageSize = imageSizeIndex + MIN_IMAGE_SIZE;
 
                     Color clr = NONE;
 
@@ -105,12 +105,14 @@ namespace GuiTemplates
 
                     double circleTopLeft = (img.Width - imageSize) / 2.0;
 
-                    Graphics g = Graphics.FromImage(img);
-                    Brush b = new SolidBrush(clr);
+                    using (Graphics g = Graphics.FromImage(img))
+                    using (Brush b = new SolidBrush(clr))
+                    using (Pen pen = new Pen(Color.Black))
+                    {
+                        g.FillEllipse(b, (int)circleTopLeft, (int)circleTopLeft, (int)imageSize, (int)imageSize);
 
-                    g.FillEllipse(b, (int)circleTopLeft, (int)circleTopLeft, (int)imageSize, (int)imageSize);
-
-                    g.DrawEllipse(new Pen(Color.Black), (int)circleTopLeft, (int)circleTopLeft, (int)imageSize, (int)imageSize);
+                        g.DrawEllipse(pen, (int)circleTopLeft, (int)circleTopLeft, (int)imageSize, (int)imageSize);
+                    }
                 }
 
                 return IMAGEPOOL[downRegulated][imageSizeIndex][regulationIndex];
