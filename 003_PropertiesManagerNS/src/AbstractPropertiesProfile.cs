@@ -150,7 +150,7 @@ namespace PropertiesManagerNS
             if (FILE.Exists(src))
             {
                 AbstractPropertiesProfile profile = load(src);
-                profile.remove();
+                if (profile != null) profile.remove();
             }
         }
 
@@ -331,9 +331,12 @@ namespace PropertiesManagerNS
 
         private static readonly object TEMP_COPY_LOCK = new object();
 
+        /// <summary>
+        /// Returns null when the copy cannot be saved or read back.
+        /// </summary>
         public AbstractPropertiesProfile copy()
         {
-            AbstractPropertiesProfile profile = this;
+            AbstractPropertiesProfile profile = null;
             lock (TEMP_COPY_LOCK)
             {
                 try

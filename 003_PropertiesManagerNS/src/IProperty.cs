@@ -241,9 +241,8 @@ namespace PropertiesManagerNS
 
             if (!e.Cancel)
             {
-                // An equal value raises no ValueChanged at all; Equals on a null current value
-                // throws.
-                if (!this.value.Equals(v))
+                // An equal value raises no ValueChanged at all.
+                if (!object.Equals(this.value, v))
                 {
                     this.value = v;
 

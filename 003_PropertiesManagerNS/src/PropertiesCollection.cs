@@ -344,8 +344,8 @@ namespace PropertiesManagerNS
 
 
         /// <summary>
-        /// An item with a sub-collection is shown when any descendant produces text, whatever its
-        /// own visibility. Otherwise its own visibility decides. An empty string means hidden.
+        /// An item is shown when it is visible itself or, with a sub-collection, when any descendant
+        /// produces text. An empty string means hidden.
         /// </summary>
         private string makePropertyItemString(IProperty item, int level)
         {
@@ -368,6 +368,7 @@ namespace PropertiesManagerNS
             }
             if (subCol != null)
             {
+                stillVisible = isVisible;
                 string subItemText = "";
                 foreach (IProperty subItem in subCol)
                 {

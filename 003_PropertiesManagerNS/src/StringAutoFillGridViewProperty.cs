@@ -27,8 +27,8 @@ namespace PropertiesManagerNS
         {
             this.ids = ids;
             // Clears the previous dictionary before replacing it, which also empties that
-            // dictionary for anyone still holding it.
-            this.columns.Clear();
+            // dictionary for anyone still holding it; the same dictionary given again is kept.
+            if (this.columns != columns) this.columns.Clear();
             this.columns = columns;
         }
 

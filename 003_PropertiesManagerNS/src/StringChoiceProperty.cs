@@ -74,7 +74,7 @@ namespace PropertiesManagerNS {
                 choicess = choicess.Replace("CHOICES{", "");
                 // The current value is absent from the stored list, and the constructor adds it
                 // back.
-                String[] choices = choicess.Split(SEPERATOR);
+                String[] choices = choicess.Length == 0 ? new String[0] : choicess.Split(SEPERATOR);
                 
 
                 StringChoiceProperty prop = new StringChoiceProperty(realvalue, tmp[1], (string.IsNullOrEmpty(tmp[2])) ? null : tmp[2],

@@ -177,12 +177,9 @@ namespace PropertiesManagerNS {
             string sep = "";
             foreach (var choice in choices) {
                 var asstring = choice.ToString();
-                // A choice equal to the current value is left out of the list, since the value is
-                // already field 0.
-                if (!asstring.Equals(value)) {
-                    tostring += sep + asstring;
-                    sep = StringParsingRuleProperty.SEPERATOR.ToString();
-                }
+                // Every choice is written, also one equal to the value: parseNew takes its choices from this list alone.
+                tostring += sep + asstring;
+                sep = StringParsingRuleProperty.SEPERATOR.ToString();
             }
             tostring += "}";
             // The flag is written only when true; parseNew reads its absence as false.

@@ -289,5 +289,100 @@ namespace Tests.PropertiesManager
             Assert.Equal("Gene_", new StringParsingRuleProperty.ChoiceObject("Gene", "_").ToString());
             Assert.Equal("Gene", new StringParsingRuleProperty.ChoiceObject("Gene").ToString());
         }
+
+        [Fact]
+        public void AnUnreadableFactorySchemaIsKeptByDeleteAndRemove()
+        {
+            File.WriteAllText("test.prop", "text");
+            using (Form form = Start())
+            {
+                Assert.Empty(SchemaList(form).Nodes);
+                Assert.Empty(Gui.Answer(() => Gui.Raise(SchemaList(form), "OnKeyDown", new KeyEventArgs(Keys.Delete))));
+            }
+            AbstractPropertiesProfile.remove("test.prop");
+            Assert.Equal("text", File.ReadAllText("test.prop").Trim());
+        }
+
+        [Fact]
+        public void ImportingASchemaFromTheSchemasFolderKeepsItsNode()
+        {
+            using (Form form = Start())
+            {
+                SaveAs(form, "mine");
+                Assert.Equal(new[] { "Schema already exists" }, Gui.Answer(() => ClickLink(form, "Import schema..."), DialogResult.Yes, Path.GetFullPath("mine.prop")));
+                Assert.Equal(new[] { "test", "mine" }, SchemaList(form).Nodes.Cast<RadTreeNode>().Select(n => n.Text));
+                Assert.Equal("mine", SchemaList(form).SelectedNode.Text);
+            }
+        }
+
+        [Fact]
+        public void ATabWithoutAProfileRebuildsToAnEmptyTree()
+        {
+            using (PropertiesProfileTabPanel tab = new PropertiesProfileTabPanel(null, SoftwareVersionType.NONE, false, false, false))
+            {
+                tab.rebuild();
+                Assert.Empty(Gui.All<RadTreeView>(tab).Single().Nodes);
+            }
+        }
+
+        [Fact]
+        public void ACheckInACheckListIsTakenOnceAfterItsChoicesChanged()
+        {
+            ObjectMultiSelectProperty methods = new ObjectMultiSelectProperty(new object[] { "a" }, "Methods", null, new object[] { "a", "b" });
+            MultiSelectObjectCheckboxItem item = new MultiSelectObjectCheckboxItem(ref methods, new PropertiesCollection(SoftwareVersionType.NONE, "", "", true), SoftwareVersionType.NONE, true, null);
+            methods.updateChoices();
+            methods.updateChoices();
+            int changes = 0;
+            methods.ValueChanged += (s, e) => changes++;
+            using (Form form = new Form())
+            {
+                ListView list = (ListView)item.getControlElement();
+                form.Controls.Add(list);
+                form.Show();
+                list.Items[1].Checked = true;
+                Gui.Raise(list, "OnItemChecked", new ItemCheckedEventArgs(list.Items[1]));
+                Assert.Equal(1, changes);
+                Assert.Equal(new object[] { "a", "b" }, methods.get());
+            }
+        }
+
+        [Fact]
+        public void ClearingThePanelDisposesEveryNameLabel()
+        {
+            PropertiesCollection group = new PropertiesCollection(SoftwareVersionType.NONE, "G", "G", true);
+            foreach (string name in new[] { "A", "B", "C", "D" })
+                group.addProperty(new StringProperty("", name));
+            using (PropertiesPanel panel = new PropertiesPanel(SoftwareVersionType.NONE))
+            {
+                panel.setPropertiesCollection(group, false);
+                panel.build();
+                List<Control> names = Gui.All<TableLayoutPanel>(panel).First().Controls.Cast<Control>().ToList();
+                panel.ClearItems(true);
+                Assert.Equal(4, names.Count(c => c.IsDisposed));
+            }
+        }
+
+        [Fact]
+        public void ChoiceListsComeBackFromTheirSavedLine()
+        {
+            StringParsingRuleProperty rule = new StringParsingRuleProperty("[Gene]", "Rule", null, new[] { "[Gene]", "[Protein]" });
+            Assert.Equal(new[] { "[Gene]", "[Protein]" }, StringParsingRuleProperty.parseNew(rule.ToString()).getChoices().Select(c => c.Name).OrderBy(n => n));
+            StringChoiceProperty column = new StringChoiceProperty("mz", "Column", null, new[] { "mz" });
+            Assert.Equal(new object[] { "mz" }, StringChoiceProperty.parseNew(column.ToString()).getChoices());
+        }
+
+        [Fact]
+        public void AValueSetOverNullAndColumnsGivenAgainAreKept()
+        {
+            StringProperty name = new StringProperty(null, "Name");
+            Assert.True(name.setFromUI("x"));
+            Assert.Equal("x", name.get());
+
+            StringAutoFillGridViewProperty ids = new StringAutoFillGridViewProperty("", "Ids");
+            Dictionary<string, List<string>> columns = new Dictionary<string, List<string>> { { "Name", new List<string> { "x" } } };
+            ids.setPossibleChoices(new List<string> { "1" }, columns);
+            ids.setPossibleChoices(new List<string> { "1" }, columns);
+            Assert.Single(ids.getColumns());
+        }
     }
 }

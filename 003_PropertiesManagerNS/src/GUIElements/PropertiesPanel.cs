@@ -198,7 +198,7 @@ namespace PropertiesManagerNS.GUIElements
             tip.RemoveAll();
             // Only the name labels in the left column are disposed; the right column holds
             // controls owned by the property items.
-            foreach (var item in left.Controls)
+            foreach (var item in left.Controls.Cast<Control>().ToList())
             {
                 ((Control)item).Dispose();
             }

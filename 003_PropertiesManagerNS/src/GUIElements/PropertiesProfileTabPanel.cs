@@ -357,8 +357,8 @@ namespace PropertiesManagerNS.GUIElements
                 }
             }
            
-            // Runs even with no profile; pruneTree then gets a null root.
-            pruneTree(rootNode);
+            if (rootNode != null)
+                pruneTree(rootNode);
 
             PropertyCollectionNode focus = null;
             // Selects the first visible, enabled group, which fills the properties panel through

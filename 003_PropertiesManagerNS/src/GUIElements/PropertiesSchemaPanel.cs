@@ -331,8 +331,9 @@ namespace PropertiesManagerNS.GUIElements {
 					if (result == DialogResult.Yes)
 					{
 						// Overwrite is true because the user has already agreed to replace an
-						// existing file.
-						File.Copy(dialog.FileName, path, true);
+						// existing file; a file already in the schemas directory is not copied onto itself.
+						if (!Path.GetFullPath(dialog.FileName).Equals(Path.GetFullPath(path), StringComparison.OrdinalIgnoreCase))
+							File.Copy(dialog.FileName, path, true);
 						// Reloaded from the copied path so the node's profile points at the file
 						// in the schemas directory, not the import source.
 						p = AbstractPropertiesProfile.load(path, getDefaultSchemaType());
@@ -524,7 +525,7 @@ namespace PropertiesManagerNS.GUIElements {
 
 		private void removeButton_Click(object sender, EventArgs e)
 		{
-			if (selectedSchema != null && !readonlyMode)
+			if (selectedSchema != null && fileList.SelectedNode != null && !readonlyMode)
 			{
 				// remove() returning false is taken to mean the schema is protected, and the node
 				// stays in the list.

@@ -64,12 +64,12 @@ namespace PropertiesManagerNS.PropertyItems
                         toAdd.CheckState = isChecked ? Telerik.WinControls.Enumerations.ToggleState.On : Telerik.WinControls.Enumerations.ToggleState.Off;
                         this.selectionList.Items.Add(toAdd);
                     }
-                    // These two subscriptions are not removed first, so every rebuild after a
-                    // choicesChanged adds one more handler and each check is handled again.
-                    selectionList.ItemCheckedChanging += selectionList_ItemCheckedChanging;
-                    selectionList.ItemCheckedChanged += selectionList_ItemCheckedChanged;
                     // Remove-then-add keeps exactly one subscription however often the list is
                     // rebuilt.
+                    selectionList.ItemCheckedChanging -= selectionList_ItemCheckedChanging;
+                    selectionList.ItemCheckedChanging += selectionList_ItemCheckedChanging;
+                    selectionList.ItemCheckedChanged -= selectionList_ItemCheckedChanged;
+                    selectionList.ItemCheckedChanged += selectionList_ItemCheckedChanged;
                     selected.ValueChanged -= parent.subCollectionChanged;
                     selected.ValueChanged += parent.subCollectionChanged;
                     selected.choicesChanged -= selected_choicesChanged;
