@@ -64,7 +64,7 @@ namespace PropertiesManagerNS
 
                 // Conservative maps to gcServer enabled="false", Greedy to "true".
                 string newMode = ((GCMode)e.newValue == GCMode.Conservative) ? "false" : "true";
-                foreach (XmlElement element in doc.DocumentElement)
+                foreach (XmlNode element in doc.DocumentElement)
                 {
                     if (element.Name.Equals("runtime"))
                     {
@@ -75,7 +75,7 @@ namespace PropertiesManagerNS
                                 // Only an existing runtime/gcServer element is changed; if none
                                 // exists the file is saved unchanged but the restart message still
                                 // appears.
-                                node.Attributes["enabled"].Value = newMode;
+                                ((XmlElement)node).SetAttribute("enabled", newMode);
                             }
                         }
                     }

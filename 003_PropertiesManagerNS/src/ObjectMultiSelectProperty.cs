@@ -54,6 +54,7 @@ namespace PropertiesManagerNS {
         public void setChoices(object[] choices) {
             this.choices.Clear();
             this.choices.AddRange(choices);
+            updateChoices();
         }
 
         public override void updateChoices() {

@@ -33,17 +33,16 @@ namespace PropertiesManagerNS
         }
 
         /// <summary>
-        /// Returns a StringAutoFillProperty, not this grid type, so grid choices cannot be restored
-        /// from the saved line.
+        /// The grid choices are not part of the saved line; setPossibleChoices supplies them again.
         /// </summary>
-        internal static new StringAutoFillProperty parseNew(string line)
+        internal static new StringAutoFillGridViewProperty parseNew(string line)
         {
             try
             {
                 string[] parts = line.Split(new char[] { '¦' });
                 SoftwareVersionType version = parseVersion(parts[3]);
 
-                return new StringAutoFillProperty(parts[0], parts[1], string.IsNullOrEmpty(parts[2]) ? null : parts[2], null, version, null);
+                return new StringAutoFillGridViewProperty(parts[0], parts[1], string.IsNullOrEmpty(parts[2]) ? null : parts[2], null, version, null);
             }
             catch (Exception)
             {

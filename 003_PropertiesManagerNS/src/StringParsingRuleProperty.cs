@@ -148,7 +148,7 @@ namespace PropertiesManagerNS {
                 }
                 choicess = choicess.Substring(0, choicess.LastIndexOf("}"));
                 choicess = choicess.Replace("CHOICES{", "");
-                String[] choices = choicess.Split(SEPERATOR);
+                String[] choices = choicess.Length == 0 ? new String[0] : choicess.Split(SEPERATOR);
 
                 StringParsingRuleProperty prop = new StringParsingRuleProperty(realvalue, tmp[1], (string.IsNullOrEmpty(tmp[2])) ? null : tmp[2],
                     choices,

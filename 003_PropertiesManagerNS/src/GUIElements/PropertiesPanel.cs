@@ -27,8 +27,8 @@ namespace PropertiesManagerNS.GUIElements
         {
             // The brush is created on every paint with the current ForeColor, so a grey name in
             // read-only mode shows on the next repaint.
-            System.Drawing.SolidBrush drawBrush = new System.Drawing.SolidBrush(this.ForeColor);
-            e.Graphics.DrawString(Text, Font, drawBrush, 0, 0);
+            using (System.Drawing.SolidBrush drawBrush = new System.Drawing.SolidBrush(this.ForeColor))
+                e.Graphics.DrawString(Text, Font, drawBrush, 0, 0);
         }
 
     }

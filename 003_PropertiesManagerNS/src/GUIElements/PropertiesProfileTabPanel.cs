@@ -270,7 +270,8 @@ namespace PropertiesManagerNS.GUIElements
         private void panel_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The previous profile is disposed before being replaced, so callers must not keep
-            // using it.
+            // using it; the items shown for it go first.
+            propertiesPanel.ClearItems(false);
             if (profile != null)
                 profile.Dispose();
             profile = e.profile;

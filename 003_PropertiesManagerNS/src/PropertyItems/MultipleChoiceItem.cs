@@ -138,7 +138,7 @@ namespace PropertiesManagerNS.PropertyItems
             }
             else
             {
-                bool okValue = (object)comboBox.Items[e.Position] == prop.get();
+                bool okValue = object.Equals(comboBox.Items[e.Position].Value, prop.get());
                 if (!okValue)
                 {
                     RadMessageBox.Show(getControlElement().FindForm(), "Schema is not editable!\n" + "Create a new schema instead.", "Permission Denied", MessageBoxButtons.OK, RadMessageIcon.Info);

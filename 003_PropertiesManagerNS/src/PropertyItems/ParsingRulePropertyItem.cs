@@ -100,6 +100,7 @@ namespace PropertiesManagerNS.PropertyItems
                 // setFromUI actually kept.
                 parsingRuleEditor.Text = prop.get().ToString();
             }
+            editor.Dispose();
         }
 
         private HashSet<string> getAllKeywords()
