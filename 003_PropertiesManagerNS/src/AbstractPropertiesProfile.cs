@@ -344,8 +344,10 @@ namespace PropertiesManagerNS
                     //temp data
                     String path = System.IO.Path.GetTempPath().Replace("\\", "/");
                     path += FileUtil.toValidFileName(DateTime.Now.Ticks.ToString() + getName());
-                    //copy
-                    saveAs(path);
+                    //copy, with this schema's lock; saving it leaves this schema's unsaved changes marked
+                    Boolean changed = _changed;
+                    saveAs(path, !isEditable());
+                    _changed = changed;
                     profile = AbstractPropertiesProfile.load(path, GetType());
                     FILE.Delete(path);
                     profile.fileDestination = fileDestination;

@@ -316,6 +316,20 @@ namespace Tests.PropertiesManager
         }
 
         [Fact]
+        public void ACopyKeepsTheLockAndTheUnsavedChangesOfItsSchema()
+        {
+            using (Form form = Start())
+            {
+                PropertiesSchemaPanel schemas = Gui.All<PropertiesSchemaPanel>(form).Single();
+                Assert.False(schemas.getSelectedProfile().copy().isEditable());
+                SaveAs(form, "mine");
+                Edit(form, "Buffer", "7.5");
+                schemas.getSelectedProfile().copy();
+                Assert.True(schemas.getSelectedProfile().Changed);
+            }
+        }
+
+        [Fact]
         public void ATabWithoutAProfileRebuildsToAnEmptyTree()
         {
             using (PropertiesProfileTabPanel tab = new PropertiesProfileTabPanel(null, SoftwareVersionType.NONE, false, false, false))
