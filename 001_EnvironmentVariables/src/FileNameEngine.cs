@@ -18,7 +18,6 @@ namespace EnvironmentVariables
             public VariableNameElement(string element, VariableCutType cutType = VariableCutType.CUT_FRONT)
                 : base(element)
             {
-                this.textElement = FileUtil.toValidFileName(element);
                 lengthRestriction = textElement.Length;
                 this.cutType = cutType;
             }
